@@ -1,0 +1,39 @@
+using System.Collections;
+using TorvoLor.StoryCrafter;
+
+/// <summary>
+/// An interface that custom StoryCrafter Actions can implement to be called
+/// when checking the current story item when playing a story.
+/// This can't be a coroutine and can't stop the story from continue.
+/// </summary>
+public interface IStoryCrafterCheck : IStoryCrafterAction
+{
+    /// <summary>
+    /// Returns if this item should be considered true or false
+    /// </summary>
+    bool Check(StoryPlayer player, StoryItem storyItem);
+}
+
+/// <summary>
+/// An interface that custom StoryCrafter Actions can implement to be called
+/// when playing a story.
+/// </summary>
+public interface IStoryCrafterInstantAction : IStoryCrafterAction
+{
+    /// <summary>
+    /// Executes this action
+    /// </summary>
+    void Execute(StoryPlayer player, StoryItem storyItem);
+}
+
+/// <summary>
+/// An interface that custom StoryCrafter Actions can implement to be called
+/// when playing a story.
+/// </summary>
+public interface IStoryCrafterTimedAction : IStoryCrafterAction
+{
+    /// <summary>
+    /// A coroutine that will be run until complete
+    /// </summary>
+    IEnumerator Execute(StoryPlayer player, StoryItem storyItem);
+}

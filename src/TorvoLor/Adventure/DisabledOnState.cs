@@ -1,0 +1,27 @@
+using UnityEngine;
+using TorvoLor.Framework;
+
+namespace TorvoLor.Adventure
+{
+	public class DisabledOnState : MonoBehaviour
+	{
+		public int state;
+
+		int _currentState
+		{
+			get
+			{
+				return AdventureGame.Instance.storyPlayer.GetIntValue(gameObject.name);
+			}
+		}
+				
+		void Awake ()
+		{
+			// Removed when the story value under this object's name equals state.
+			if(state == _currentState)
+			{
+				Destroy(gameObject);
+			}
+		}
+	}
+}
