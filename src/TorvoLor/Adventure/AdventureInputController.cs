@@ -186,7 +186,7 @@ namespace TorvoLor.Adventure
 		
 		/// <summary>
 		/// Scheme detection, special keys and focus display run before the game state check, so
-		/// quick save, quick load and the font toggle also work outside the Normal state.
+		/// quick save, quick load and the font toggle also work outside the Running state.
 		/// </summary>
 		private void Update ()
 		{
@@ -194,7 +194,7 @@ namespace TorvoLor.Adventure
 			HandleSpecialKeys();
 			CheckFocusList();
 			
-			if (AdventureGame.Instance.state != GameState.Normal)
+			if (AdventureGame.Instance.state != GameState.Running)
 			{
 				return;
 			}
@@ -281,9 +281,9 @@ namespace TorvoLor.Adventure
 		/// </summary>
 		private void CheckFocusList()
 		{
-			// Range highlights are shown only for keyboard and gamepad in the Normal state; in
+			// Range highlights are shown only for keyboard and gamepad in the Running state; in
 			// other states and schemes they are hidden.
-			if (AdventureGame.Instance.state == GameState.Normal && (inputScheme == InputScheme.Keyboard || inputScheme == InputScheme.Gamepad))
+			if (AdventureGame.Instance.state == GameState.Running && (inputScheme == InputScheme.Keyboard || inputScheme == InputScheme.Gamepad))
 			{
 				_focusList.showFocus = true;
 			}
@@ -294,7 +294,7 @@ namespace TorvoLor.Adventure
 			
 			// This runs every frame, so the pointer target is refocused or defocused each frame
 			// whenever the state or scheme changes.
-			if (AdventureGame.Instance.state == GameState.Normal && inputScheme == InputScheme.Mouse)
+			if (AdventureGame.Instance.state == GameState.Running && inputScheme == InputScheme.Mouse)
 			{
 				if (_targetUnderPointer != null) { _targetUnderPointer.Focus(); }
 			}

@@ -340,13 +340,21 @@ namespace TorvoLor.Adventure
 		}
 
 		/// <summary>
-		/// Clicking the selected item again deselects it.
+		/// Clicking the selected item again deselects it; clicking another one combines the two when
+		/// a combination matches.
 		/// </summary>
 		public void Select(InventoryDisplayItem displayItem)
 		{
 			if(displayItem.index == _cursorPos)
 			{
 				Deselect();
+				return;
+			}
+			ItemCombination combination = selectedItem != null ? GetItemCombination(selectedItem, _items[displayItem.index]) : null;
+			if(combination != null)
+			{
+				_cursorPos = -1;
+				CombineItems(combination);
 				return;
 			}
 			_cursorPos = displayItem.index;

@@ -32,10 +32,11 @@ namespace TorvoLor.Adventure {
 		}
 		
 		/// <summary>
-		/// Only Enter triggers the load; any actor entering the sensor counts, not only the player.
+		/// Only ActorDetected triggers the load; any actor entering the sensor counts, not only the
+		/// player.
 		/// </summary>
 		void Sensor_SensorEvent (SensorEvent type, IActor actor) {
-			if (type == SensorEvent.Enter)
+			if (type == SensorEvent.ActorDetected)
 			{
 				Teleport();
 			}

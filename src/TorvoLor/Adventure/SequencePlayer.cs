@@ -156,6 +156,7 @@ namespace TorvoLor.Adventure {
 					spokenToActor = null;
 					isActive = false;
 					Reset();
+					_display.ShowEmpty();
 
 					// Removal comes before EndSequence so this player no longer takes navigation
 					// input when the game state changes back.

@@ -1,0 +1,59 @@
+using UnityEngine;
+
+namespace TorvoLor.Core {
+	/// <summary>
+	/// Components of type T (a class or an interface) found from a transform.
+	/// </summary>
+	public static class TransformExtensions {
+		public static T[] GetInterfaces<T>(this Transform transform) where T : class {
+			return transform.GetComponents<T>();
+		}
+
+		/// <summary>
+		/// On this object and everything below it.
+		/// </summary>
+		public static T[] GetInterfacesInChildren<T>(this Transform transform) where T : class {
+			return transform.GetComponentsInChildren<T>();
+		}
+
+		/// <summary>
+		/// On the parent and everything below it (this object's siblings too); without a parent,
+		/// on this object and below.
+		/// </summary>
+		public static T[] GetInterfacesInParentAndChildren<T>(this Transform transform) where T : class {
+			Transform top = transform.parent != null ? transform.parent : transform;
+			return top.GetComponentsInChildren<T>();
+		}
+
+		/// <summary>
+		/// On the root and everything below it.
+		/// </summary>
+		public static T[] GetInterfacesInRootAndChildren<T>(this Transform transform) where T : class {
+			return transform.root.GetComponentsInChildren<T>();
+		}
+
+		/// <summary>
+		/// A copy of the prefab under parent, keeping its local placement unless localPosition or
+		/// localScale are given, renamed when name is given. Without a prefab it is an empty object,
+		/// so callers looking for components in it find none.
+		/// </summary>
+		public static GameObject InstantiateGameObject(this Transform parent, GameObject prefab, Vector3? localPosition, Vector3? localScale, string name) {
+			GameObject instance = prefab != null ? Object.Instantiate(prefab) : new GameObject(name ?? "GameObject");
+			instance.transform.SetParent(parent, false);
+
+			if (localPosition.HasValue) {
+				instance.transform.localPosition = localPosition.Value;
+			}
+
+			if (localScale.HasValue) {
+				instance.transform.localScale = localScale.Value;
+			}
+
+			if (name != null) {
+				instance.name = name;
+			}
+
+			return instance;
+		}
+	}
+}

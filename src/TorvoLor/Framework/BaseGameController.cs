@@ -1,0 +1,129 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace TorvoLor.Framework {
+	/// <summary>
+	/// Settings of the running application.
+	/// </summary>
+	[Serializable]
+	public class ApplicationInfo {
+		public bool usesGamepad;
+	}
+
+	/// <summary>
+	/// The game controller: the first one lives across level loads, holds the game state and the
+	/// services on its object, and loads levels.
+	/// </summary>
+	public class BaseGameController : MonoBehaviour {
+		public static BaseGameController Instance = null;
+
+		public GameState state = GameState.Running;
+		public IInputController inputController;
+		public LevelGrid levelGrid;
+		public BaseAudioManager audioManager;
+		public BaseNavigationInput baseNavigationInput;
+		/// <summary>
+		/// Null while no gamepad is attached.
+		/// </summary>
+		public GamepadInput gamepadInput;
+		public ApplicationInfo applicationInfo = new ApplicationInfo();
+		public GameStateData gameStateData = new GameStateData();
+		/// <summary>
+		/// Looked through by GetPrefab.
+		/// </summary>
+		public List<GameObject> prefabs = new List<GameObject>();
+
+		private bool _levelWasLoaded;
+
+		/// <summary>
+		/// The first controller wins and is kept across loads; a second one gets false.
+		/// </summary>
+		protected bool Init() {
+			if (Instance != null && Instance != this) {
+				return false;
+			}
+
+			Instance = this;
+			DontDestroyOnLoad(gameObject);
+			audioManager = GetComponent<BaseAudioManager>();
+			baseNavigationInput = GetComponent<BaseNavigationInput>();
+			return true;
+		}
+
+		/// <summary>
+		/// Updates the gamepad devices once a frame and keeps gamepadInput while one is attached.
+		/// </summary>
+		protected virtual void Update() {
+			InControl.InputManager.Update();
+			if (InControl.InputManager.ActiveDevice != null) {
+				if (gamepadInput == null) {
+					gamepadInput = new GamepadInput();
+				}
+				gamepadInput.Update();
+			} else {
+				gamepadInput = null;
+			}
+		}
+
+		protected virtual void OnLevelWasLoaded(int level) {
+			_levelWasLoaded = true;
+		}
+
+		/// <summary>
+		/// Loads the level (at the end of the frame), waits for it, then reads its data.
+		/// </summary>
+		protected IEnumerator LoadLevel(string name) {
+			state = GameState.Loading;
+			_levelWasLoaded = false;
+			Application.LoadLevel(name);
+
+			while (!_levelWasLoaded) {
+				yield return null;
+			}
+
+			LoadLevelData();
+			state = GameState.Running;
+		}
+
+		/// <summary>
+		/// Runs once a loaded level has started, before the state goes back to Running.
+		/// </summary>
+		protected virtual void LoadLevelData() {
+			levelGrid = FindObjectOfType<LevelGrid>();
+		}
+
+		public virtual void Pause() {
+			state = GameState.Paused;
+			Time.timeScale = 0f;
+		}
+
+		public void Resume() {
+			state = GameState.Running;
+			Time.timeScale = 1f;
+		}
+
+		public void StartSequence() {
+			state = GameState.Sequence;
+		}
+
+		public void EndSequence() {
+			if (state == GameState.Sequence) {
+				state = GameState.Running;
+			}
+		}
+
+		/// <summary>
+		/// The first of the prefabs that holds a component of the type; null when none does.
+		/// </summary>
+		public virtual object GetPrefab(Type type) {
+			foreach (GameObject prefab in prefabs) {
+				if (prefab != null && prefab.GetComponent(type) != null) {
+					return prefab;
+				}
+			}
+			return null;
+		}
+	}
+}

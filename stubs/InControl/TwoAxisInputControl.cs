@@ -1,0 +1,29 @@
+// Stand-in for the InControl input library (no registry serves it): a stick of a device.
+using UnityEngine;
+
+namespace InControl
+{
+	/// <summary>
+	/// The host sets the stick with SetValue; it is held until changed and becomes visible at the
+	/// next InputManager.Update.
+	/// </summary>
+	public class TwoAxisInputControl
+	{
+		private Vector2 _nextValue;
+
+		public Vector2 Value { get; private set; }
+		public Vector2 Vector { get { return Value; } }
+		public float X { get { return Value.x; } }
+		public float Y { get { return Value.y; } }
+
+		public void SetValue(Vector2 value)
+		{
+			_nextValue = value;
+		}
+
+		internal void Commit()
+		{
+			Value = _nextValue;
+		}
+	}
+}
