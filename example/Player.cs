@@ -172,8 +172,8 @@ namespace Example {
 				.Select(text => text.name + " \"" + text.text + "\"");
 			lines.Add("texts: " + string.Join("; ", texts));
 			var images = UnityEngine.Object.FindObjectsOfType<Image>()
-				.Where(image => image.enabled && image.gameObject.activeInHierarchy && image.sprite != null && image.color.a > 0)
-				.Select(image => image.name + "=" + image.sprite.name);
+				.Where(image => image.enabled && image.gameObject.activeInHierarchy && image.color.a > 0)
+				.Select(image => image.sprite != null ? image.name + "=" + image.sprite.name : image.name);
 			lines.Add("images: " + string.Join(", ", images));
 			foreach (string entry in _log) {
 				lines.Add("log " + entry);

@@ -35,10 +35,9 @@ namespace UnityEngine {
 		static string _persistentDataPath;
 
 		public static string loadedLevelName { get; internal set; } = "";
-		public static int loadedLevel { get; internal set; }
 
-		/// <summary>Which platform the game believes it runs on; the host may change it.</summary>
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
+		/// <summary>Which platform the game believes it runs on.</summary>
+		public static RuntimePlatform platform { get; } = RuntimePlatform.LinuxPlayer;
 
 		public static bool isMobilePlatform {
 			get { return platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer; }
@@ -146,8 +145,6 @@ namespace UnityEngine {
 
 		internal static void Reset() {
 			loadedLevelName = "";
-			loadedLevel = 0;
-			platform = RuntimePlatform.LinuxPlayer;
 		}
 	}
 
@@ -156,27 +153,21 @@ namespace UnityEngine {
 		internal static double timeValue;
 
 		public static float deltaTime { get; internal set; }
-		public static float unscaledDeltaTime { get; internal set; }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
-
-		public static float time {
-			get { return (float)timeValue; }
-		}
 
 		internal static void Reset() {
 			timeValue = 0;
 			deltaTime = 0;
-			unscaledDeltaTime = 0;
 			timeScale = 1f;
 			frameCount = 0;
 		}
 	}
 
-	/// <summary>The screen size in pixels; the host may set it.</summary>
+	/// <summary>The screen size in pixels.</summary>
 	public static class Screen {
-		public static int width { get; set; } = 1024;
-		public static int height { get; set; } = 768;
+		public static int width { get; } = 1024;
+		public static int height { get; } = 768;
 	}
 
 	public static class Cursor {
@@ -190,10 +181,6 @@ namespace UnityEngine {
 			Application.Log(Text(message), "", LogType.Log);
 		}
 
-		public static void Log(object message, Object context) {
-			Log(message);
-		}
-
 		public static void LogWarning(object message) {
 			Application.Log(Text(message), "", LogType.Warning);
 		}
@@ -204,10 +191,6 @@ namespace UnityEngine {
 
 		public static void LogError(object message) {
 			Application.Log(Text(message), "", LogType.Error);
-		}
-
-		public static void LogError(object message, Object context) {
-			LogError(message);
 		}
 
 		/// <summary>An exception thrown by a script's message or coroutine: logged, and the engine goes on.</summary>

@@ -26,29 +26,20 @@ namespace UnityEngine {
 			}
 		}
 
-		public string tag {
-			get { return gameObjectRef.tag; }
-			set { gameObjectRef.tag = value; }
-		}
-
 		public T GetComponent<T>() {
 			return gameObjectRef.GetComponent<T>();
-		}
-
-		public Component GetComponent(System.Type type) {
-			return gameObjectRef.GetComponent(type);
 		}
 
 		public T[] GetComponents<T>() {
 			return gameObjectRef.GetComponents<T>();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false) {
-			return gameObjectRef.GetComponentInChildren<T>(includeInactive);
+		public T GetComponentInChildren<T>() {
+			return gameObjectRef.GetComponentInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
-			return gameObjectRef.GetComponentsInChildren<T>(includeInactive);
+		public T[] GetComponentsInChildren<T>() {
+			return gameObjectRef.GetComponentsInChildren<T>();
 		}
 
 		public T GetComponentInParent<T>() {
@@ -98,12 +89,6 @@ namespace UnityEngine {
 			return coroutine;
 		}
 
-		public void StopCoroutine(Coroutine routine) {
-			if (!(routine is null) && ReferenceEquals(routine.owner, this)) {
-				routine.done = true;
-			}
-		}
-
 		public void StopAllCoroutines() {
 			foreach (Coroutine c in Engine.coroutines) {
 				if (ReferenceEquals(c.owner, this)) {
@@ -114,7 +99,7 @@ namespace UnityEngine {
 	}
 
 	/// <summary>Position and scale of a game object and its place in the hierarchy (no rotation here).</summary>
-	public class Transform : Component, IEnumerable {
+	public class Transform : Component {
 		[SerializeField]
 		internal Vector3 localPositionValue;
 		[SerializeField]
@@ -157,7 +142,6 @@ namespace UnityEngine {
 
 		public Transform parent {
 			get { return parentRef; }
-			set { SetParent(value, true); }
 		}
 
 		public Transform root {
@@ -168,10 +152,6 @@ namespace UnityEngine {
 				}
 				return t;
 			}
-		}
-
-		public int childCount {
-			get { return children.Count; }
 		}
 
 		public void SetParent(Transform parent) {
@@ -207,10 +187,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public Transform GetChild(int index) {
-			return children[index];
-		}
-
 		/// <summary>The child with that name; "a/b" walks down through child a.</summary>
 		public Transform Find(string name) {
 			Transform current = this;
@@ -239,10 +215,6 @@ namespace UnityEngine {
 				parentRef.children.RemoveAll(c => ReferenceEquals(c, this));
 				parentRef.children.Add(this);
 			}
-		}
-
-		public IEnumerator GetEnumerator() {
-			return children.ToArray().GetEnumerator();
 		}
 	}
 

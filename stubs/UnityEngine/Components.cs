@@ -24,10 +24,6 @@ namespace UnityEngine {
 				}
 				return _material;
 			}
-			set {
-				_material = value;
-				_ownMaterial = true;
-			}
 		}
 	}
 
@@ -53,20 +49,13 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>A sound asset; the host makes one with AudioClip.Create(name[, length in seconds]).</summary>
+	/// <summary>A sound asset; the host makes one with AudioClip.Create(name).</summary>
 	public class AudioClip : Object {
-		[SerializeField]
-		float _length;
-
 		AudioClip() {
 		}
 
-		public float length {
-			get { return _length; }
-		}
-
-		public static AudioClip Create(string name, float length = 1f) {
-			return new AudioClip { name = name, _length = length };
+		public static AudioClip Create(string name) {
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -94,30 +83,10 @@ namespace UnityEngine {
 		public float alpha = 1f;
 	}
 
-	/// <summary>Plays nothing; records what was played. Play() keeps isPlaying true for the clip's length (scaled time).</summary>
+	/// <summary>Plays nothing; records what was played.</summary>
 	public class AudioSource : Behaviour {
-		public AudioClip clip;
-		public float volume = 1f;
-		double _playingUntil = -1;
-
-		/// <summary>Every clip played (Play and PlayOneShot), in order.</summary>
+		/// <summary>Every clip played, in order.</summary>
 		public List<AudioClip> played { get; } = new List<AudioClip>();
-
-		public bool isPlaying {
-			get { return Time.timeValue < _playingUntil; }
-		}
-
-		public void Play() {
-			if (IsNull(clip)) {
-				return;
-			}
-			played.Add(clip);
-			_playingUntil = Time.timeValue + clip.length;
-		}
-
-		public void PlayOneShot(AudioClip clip) {
-			PlayOneShot(clip, 1f);
-		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale) {
 			if (!IsNull(clip)) {
@@ -136,7 +105,6 @@ namespace UnityEngine {
 		string _state;
 		double _stateUntil;
 		readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
-		readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 
 		public string lastTrigger { get; private set; }
 
@@ -146,23 +114,12 @@ namespace UnityEngine {
 			_stateUntil = Time.timeValue + stateSeconds;
 		}
 
-		/// <summary>Forgets the trigger if it was the last one set (triggers act at once here).</summary>
-		public void ResetTrigger(string name) {
-			if (lastTrigger == name) {
-				lastTrigger = null;
-			}
-		}
-
 		public void SetBool(string name, bool value) {
 			_bools[name] = value;
 		}
 
 		public bool GetBool(string name) {
 			return _bools.TryGetValue(name, out bool value) && value;
-		}
-
-		public void SetFloat(string name, float value) {
-			_floats[name] = value;
 		}
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
@@ -223,9 +180,6 @@ namespace UnityEngine {
 
 	/// <summary>Editor drawing: does nothing here.</summary>
 	public static class Gizmos {
-		public static void DrawIcon(Vector3 center, string name) {
-		}
-
 		public static void DrawIcon(Vector3 center, string name, bool allowScaling) {
 		}
 	}

@@ -2,11 +2,8 @@
 using System.Collections;
 
 namespace UnityEngine {
-	public class YieldInstruction {
-	}
-
 	/// <summary>A running coroutine; yield it from another coroutine to wait until it ends.</summary>
-	public sealed class Coroutine : YieldInstruction {
+	public sealed class Coroutine {
 		internal readonly MonoBehaviour owner;
 		internal readonly IEnumerator routine;
 		internal bool done;
@@ -24,7 +21,7 @@ namespace UnityEngine {
 	}
 
 	/// <summary>Waits the given seconds of scaled time.</summary>
-	public sealed class WaitForSeconds : YieldInstruction {
+	public sealed class WaitForSeconds {
 		internal readonly float seconds;
 
 		public WaitForSeconds(float seconds) {

@@ -46,7 +46,6 @@ namespace UnityEngine {
 				}
 			}
 			Application.loadedLevelName = name;
-			Application.loadedLevel = index;
 			Build(_levels[index].build);
 			foreach (MonoBehaviour b in behaviours.ToArray()) {
 				if (!b.destroyed && b.awoken && b.gameObjectRef.activeInHierarchy) {
@@ -83,7 +82,6 @@ namespace UnityEngine {
 		/// <summary>Runs one frame of the given length.</summary>
 		public static void Frame(float seconds) {
 			Time.frameCount++;
-			Time.unscaledDeltaTime = seconds;
 			Time.deltaTime = seconds * Time.timeScale;
 			Time.timeValue += Time.deltaTime;
 
@@ -152,17 +150,10 @@ namespace UnityEngine {
 			Time.Reset();
 			Input.Reset();
 			Application.Reset();
-			Screen.width = 1024;
-			Screen.height = 768;
 			Cursor.lockState = CursorLockMode.None;
 			Cursor.visible = true;
 			PlayerPrefs.Forget();
 			Resources.Clear();
-		}
-
-		/// <summary>The screen position of a world point, as seen by the main camera.</summary>
-		public static Vector3 WorldToScreen(Vector2 world) {
-			return Camera.main.WorldToScreenPoint(world);
 		}
 
 		/// <summary>Points at a UI element (null leaves the UI): PointerExit on the old one, PointerEnter on the new one.</summary>
@@ -176,18 +167,12 @@ namespace UnityEngine {
 			FireTrigger(target, EventTriggerType.PointerEnter);
 		}
 
-		/// <summary>Points at a UI element and clicks it: PointerDown, PointerUp, PointerClick and Button.onClick.</summary>
+		/// <summary>Points at a UI element and clicks it: PointerDown, PointerUp and PointerClick.</summary>
 		public static void ClickUI(GameObject target) {
 			PointAtUI(target);
 			FireTrigger(target, EventTriggerType.PointerDown);
 			FireTrigger(target, EventTriggerType.PointerUp);
 			FireTrigger(target, EventTriggerType.PointerClick);
-			if (!Object.IsNull(target) && target.activeInHierarchy) {
-				UI.Button button = target.GetComponent<UI.Button>();
-				if (!(button is null) && button.isActiveAndEnabled) {
-					button.onClick.Invoke();
-				}
-			}
 		}
 		#endregion
 
@@ -204,7 +189,7 @@ namespace UnityEngine {
 			if (trigger is null || !trigger.isActiveAndEnabled) {
 				return;
 			}
-			var data = new PointerEventData(EventSystem.current);
+			var data = new BaseEventData(EventSystem.current);
 			foreach (EventTrigger.Entry entry in trigger.triggers.ToArray()) {
 				if (entry.eventID == type && entry.callback != null) {
 					entry.callback.Invoke(data);

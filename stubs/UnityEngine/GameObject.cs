@@ -18,9 +18,6 @@ namespace UnityEngine {
 		string _tag = "Untagged";
 		int _layer;
 
-		public GameObject() : this("New Game Object") {
-		}
-
 		public GameObject(string name) {
 			this.name = name;
 			_transform = new Transform();
@@ -48,10 +45,6 @@ namespace UnityEngine {
 		public string tag {
 			get { return _tag; }
 			set { _tag = value; }
-		}
-
-		public bool activeSelf {
-			get { return activeSelfValue; }
 		}
 
 		public bool activeInHierarchy {
@@ -122,10 +115,9 @@ namespace UnityEngine {
 				return UseRectTransform();
 			}
 			foreach (RequireComponent require in componentType.GetCustomAttributes<RequireComponent>(true)) {
-				foreach (Type needed in new[] { require.m_Type0, require.m_Type1 }) {
-					if (needed != null && !needed.IsAbstract && GetComponent(needed) is null) {
-						AddComponent(needed);
-					}
+				Type needed = require.m_Type0;
+				if (needed != null && !needed.IsAbstract && GetComponent(needed) is null) {
+					AddComponent(needed);
 				}
 			}
 			var component = (Component)Activator.CreateInstance(componentType, true);
@@ -162,16 +154,16 @@ namespace UnityEngine {
 			return result.ToArray();
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false) {
-			T[] all = GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInChildren<T>() {
+			T[] all = GetComponentsInChildren<T>();
 			return all.Length > 0 ? all[0] : default(T);
 		}
 
-		/// <summary>Components of this object and all below it, depth first; inactive objects only when asked.</summary>
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) {
+		/// <summary>Components of this object and all below it that are active, depth first.</summary>
+		public T[] GetComponentsInChildren<T>() {
 			var result = new List<T>();
 			foreach (GameObject go in Engine.Tree(this)) {
-				if (includeInactive || go.activeInHierarchy) {
+				if (go.activeInHierarchy) {
 					foreach (Component c in go.components) {
 						if (c is T t) {
 							result.Add(t);

@@ -3,12 +3,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum KeyCode {
-		None = 0,
 		Return = 13,
 		Escape = 27,
 		Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
 		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
@@ -18,7 +15,7 @@ namespace UnityEngine {
 
 	/// <summary>
 	/// Input as the host sets it for the next frame: pressed keys and buttons last one frame, axes and mouse
-	/// buttons are held until changed (their down/up states follow from the changes).
+	/// buttons are held until changed (their down state follows from the changes).
 	/// </summary>
 	public static class Input {
 		static readonly HashSet<KeyCode> _keys = new HashSet<KeyCode>();
@@ -55,16 +52,8 @@ namespace UnityEngine {
 		}
 		#endregion
 
-		public static bool GetKey(KeyCode key) {
-			return _keys.Contains(key);
-		}
-
 		public static bool GetKeyDown(KeyCode key) {
 			return _keys.Contains(key);
-		}
-
-		public static bool GetButton(string buttonName) {
-			return _buttons.Contains(buttonName);
 		}
 
 		public static bool GetButtonDown(string buttonName) {
@@ -81,10 +70,6 @@ namespace UnityEngine {
 
 		public static bool GetMouseButtonDown(int button) {
 			return _mouse[button] && !_mouseBefore[button];
-		}
-
-		public static bool GetMouseButtonUp(int button) {
-			return !_mouse[button] && _mouseBefore[button];
 		}
 
 		internal static void EndFrame() {

@@ -26,27 +26,6 @@ namespace UnityEngine {
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value) {
-			return Math.Abs(value);
-		}
-
-		/// <summary>1 for zero and positive values, -1 for negative ones.</summary>
-		public static float Sign(float f) {
-			return f >= 0f ? 1f : -1f;
-		}
-
-		public static float Min(float a, float b) {
-			return a < b ? a : b;
-		}
-
-		public static int Min(int a, int b) {
-			return a < b ? a : b;
-		}
-
-		public static float Max(float a, float b) {
-			return a > b ? a : b;
-		}
-
 		public static int Max(int a, int b) {
 			return a > b ? a : b;
 		}
@@ -55,23 +34,12 @@ namespace UnityEngine {
 			return (float)Math.Sqrt(f);
 		}
 
-		public static bool Approximately(float a, float b) {
-			return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8);
-		}
-
 		public static int FloorToInt(float f) {
 			return (int)Math.Floor(f);
 		}
 
 		public static int RoundToInt(float f) {
 			return (int)Math.Round(f);
-		}
-
-		public static float MoveTowards(float current, float target, float maxDelta) {
-			if (Math.Abs(target - current) <= maxDelta) {
-				return target;
-			}
-			return current + Sign(target - current) * maxDelta;
 		}
 	}
 
@@ -86,8 +54,6 @@ namespace UnityEngine {
 
 		public static Vector2 zero { get { return new Vector2(0f, 0f); } }
 		public static Vector2 one { get { return new Vector2(1f, 1f); } }
-		public static Vector2 right { get { return new Vector2(1f, 0f); } }
-		public static Vector2 up { get { return new Vector2(0f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y; } }
 		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
@@ -107,10 +73,6 @@ namespace UnityEngine {
 			return a.sqrMagnitude;
 		}
 
-		public static float Dot(Vector2 a, Vector2 b) {
-			return a.x * b.x + a.y * b.y;
-		}
-
 		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) {
 			t = Mathf.Clamp01(t);
 			return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
@@ -127,9 +89,7 @@ namespace UnityEngine {
 
 		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
 		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 
 		/// <summary>Equal when closer than 1e-5, as the engine compares.</summary>
@@ -168,44 +128,12 @@ namespace UnityEngine {
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
-		public static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-		public static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-		public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
 
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
-		public float magnitude { get { return (float)Math.Sqrt(sqrMagnitude); } }
-
-		public Vector3 normalized {
-			get {
-				float m = magnitude;
-				return m > 1e-5f ? this / m : zero;
-			}
-		}
-
-		public static float Distance(Vector3 a, Vector3 b) {
-			return (a - b).magnitude;
-		}
-
-		public static float SqrMagnitude(Vector3 a) {
-			return a.sqrMagnitude;
-		}
-
-		public static float Dot(Vector3 a, Vector3 b) {
-			return a.x * b.x + a.y * b.y + a.z * b.z;
-		}
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) {
 			t = Mathf.Clamp01(t);
 			return new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
-		}
-
-		public static Vector3 MoveTowards(Vector3 current, Vector3 target, float maxDistanceDelta) {
-			Vector3 toTarget = target - current;
-			float distance = toTarget.magnitude;
-			if (distance <= maxDistanceDelta || distance == 0f) {
-				return target;
-			}
-			return current + toTarget / distance * maxDistanceDelta;
 		}
 
 		/// <summary>Component-wise product (used by the transforms).</summary>
@@ -220,10 +148,7 @@ namespace UnityEngine {
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
 
 		/// <summary>Equal when closer than 1e-5, as the engine compares.</summary>
 		public static bool operator ==(Vector3 a, Vector3 b) { return (a - b).sqrMagnitude < 1e-10f; }
@@ -255,16 +180,8 @@ namespace UnityEngine {
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f) {
-		}
-
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-		public override string ToString() {
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
-		}
 	}
 
 	/// <summary>An axis-aligned box.</summary>
@@ -275,21 +192,6 @@ namespace UnityEngine {
 		public Bounds(Vector3 center, Vector3 size) {
 			_center = center;
 			_extents = size * 0.5f;
-		}
-
-		public Vector3 center {
-			get { return _center; }
-			set { _center = value; }
-		}
-
-		public Vector3 size {
-			get { return _extents * 2f; }
-			set { _extents = value * 0.5f; }
-		}
-
-		public Vector3 extents {
-			get { return _extents; }
-			set { _extents = value; }
 		}
 
 		public Vector3 min {
@@ -305,92 +207,14 @@ namespace UnityEngine {
 			Vector3 hi = max;
 			return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
 		}
-
-		public bool Intersects(Bounds other) {
-			return min.x <= other.max.x && max.x >= other.min.x && min.y <= other.max.y && max.y >= other.min.y && min.z <= other.max.z && max.z >= other.min.z;
-		}
-
-		public void Encapsulate(Vector3 point) {
-			SetMinMax(Min(min, point), Max(max, point));
-		}
-
-		public void Encapsulate(Bounds other) {
-			Encapsulate(other.min);
-			Encapsulate(other.max);
-		}
-
-		void SetMinMax(Vector3 lo, Vector3 hi) {
-			_extents = (hi - lo) * 0.5f;
-			_center = lo + _extents;
-		}
-
-		static Vector3 Min(Vector3 a, Vector3 b) {
-			return new Vector3(Math.Min(a.x, b.x), Math.Min(a.y, b.y), Math.Min(a.z, b.z));
-		}
-
-		static Vector3 Max(Vector3 a, Vector3 b) {
-			return new Vector3(Math.Max(a.x, b.x), Math.Max(a.y, b.y), Math.Max(a.z, b.z));
-		}
-
-		public override string ToString() {
-			return "Center: " + _center + ", Extents: " + _extents;
-		}
-	}
-
-	public struct Rect {
-		public float x;
-		public float y;
-		public float width;
-		public float height;
-
-		public Rect(float x, float y, float width, float height) {
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
-
-		public float xMin { get { return x; } }
-		public float yMin { get { return y; } }
-		public float xMax { get { return x + width; } }
-		public float yMax { get { return y + height; } }
-		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } }
-
-		public bool Contains(Vector2 point) {
-			return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-		}
-	}
-
-	/// <summary>Only the identity rotation: nothing rotates in this stand-in.</summary>
-	public struct Quaternion {
-		public float x;
-		public float y;
-		public float z;
-		public float w;
-
-		public static Quaternion identity { get { return new Quaternion { w = 1f }; } }
 	}
 
 	/// <summary>Layer names: 0 Default, 1 TransparentFX, 2 Ignore Raycast, 4 Water, 5 UI, 8 Input, 9 Obstacle.</summary>
 	public struct LayerMask {
 		static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Input", "Obstacle" };
 
-		public int value;
-
-		public static implicit operator int(LayerMask mask) {
-			return mask.value;
-		}
-
-		public static implicit operator LayerMask(int value) {
-			return new LayerMask { value = value };
-		}
-
 		public static int NameToLayer(string layerName) {
 			return string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(_names, layerName);
-		}
-
-		public static string LayerToName(int layer) {
-			return layer >= 0 && layer < _names.Length ? _names[layer] : "";
 		}
 
 		public static int GetMask(params string[] layerNames) {

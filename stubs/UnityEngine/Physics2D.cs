@@ -8,38 +8,17 @@ namespace UnityEngine {
 	/// Only enabled colliders of active scene objects count, triggers included.
 	/// </summary>
 	public static class Physics2D {
-		/// <summary>All layers but "Ignore Raycast".</summary>
-		const int DefaultLayers = ~(1 << 2);
-
 		static Dictionary<long, (Collider2D a, Collider2D b)> _touching = new Dictionary<long, (Collider2D, Collider2D)>();
 
-		public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultLayers) {
+		public static Collider2D OverlapPoint(Vector2 point, int layerMask) {
 			Collider2D[] all = OverlapPointAll(point, layerMask);
 			return all.Length > 0 ? all[0] : null;
 		}
 
-		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultLayers) {
+		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) {
 			var result = new List<Collider2D>();
 			foreach (Collider2D c in Live(layerMask)) {
 				if (c.OverlapPoint(point)) {
-					result.Add(c);
-				}
-			}
-			return result.ToArray();
-		}
-
-		public static Collider2D OverlapArea(Vector2 pointA, Vector2 pointB, int layerMask = DefaultLayers) {
-			Collider2D[] all = OverlapAreaAll(pointA, pointB, layerMask);
-			return all.Length > 0 ? all[0] : null;
-		}
-
-		/// <summary>Colliders that touch the box with the corners pointA and pointB.</summary>
-		public static Collider2D[] OverlapAreaAll(Vector2 pointA, Vector2 pointB, int layerMask = DefaultLayers) {
-			Vector2 center = (pointA + pointB) / 2f;
-			var half = new Vector2(Math.Abs(pointA.x - pointB.x) / 2f, Math.Abs(pointA.y - pointB.y) / 2f);
-			var result = new List<Collider2D>();
-			foreach (Collider2D c in Live(layerMask)) {
-				if (c.Touches(center, half, -1f)) {
 					result.Add(c);
 				}
 			}
@@ -130,13 +109,11 @@ namespace UnityEngine {
 	/// <summary>A 2D shape on a game object; its bounds follow the transform position and lossy scale.</summary>
 	public abstract class Collider2D : Behaviour {
 		public bool isTrigger;
-		public Vector2 offset;
 
 		internal Vector2 Center {
 			get {
-				Vector3 scale = transform.lossyScale;
 				Vector3 position = transform.position;
-				return new Vector2(position.x + offset.x * scale.x, position.y + offset.y * scale.y);
+				return new Vector2(position.x, position.y);
 			}
 		}
 

@@ -4,38 +4,13 @@ using System.Collections.Generic;
 using UnityEngine.Events;
 
 namespace UnityEngine.Events {
-	public delegate void UnityAction();
-
 	public delegate void UnityAction<T0>(T0 arg0);
-
-	/// <summary>A list of callbacks added at run time.</summary>
-	public class UnityEvent {
-		readonly List<UnityAction> _listeners = new List<UnityAction>();
-
-		public void AddListener(UnityAction call) {
-			_listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction call) {
-			_listeners.Remove(call);
-		}
-
-		public void Invoke() {
-			foreach (UnityAction call in _listeners.ToArray()) {
-				call();
-			}
-		}
-	}
 
 	public class UnityEvent<T0> {
 		readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
 		public void AddListener(UnityAction<T0> call) {
 			_listeners.Add(call);
-		}
-
-		public void RemoveListener(UnityAction<T0> call) {
-			_listeners.Remove(call);
 		}
 
 		public void Invoke(T0 arg0) {
@@ -72,11 +47,6 @@ namespace UnityEngine.EventSystems {
 		}
 	}
 
-	public class PointerEventData : BaseEventData {
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) {
-		}
-	}
-
 	/// <summary>The UI event system: the host points at UI elements with Engine.PointAtUI / Engine.ClickUI.</summary>
 	public class EventSystem : MonoBehaviour {
 		internal static EventSystem currentValue;
@@ -89,7 +59,6 @@ namespace UnityEngine.EventSystems {
 				}
 				return currentValue;
 			}
-			set { currentValue = value; }
 		}
 
 		/// <summary>True while the host points at an active UI element.</summary>
@@ -105,12 +74,10 @@ namespace UnityEngine.EventSystems {
 
 		public List<Entry> triggers {
 			get { return m_Delegates; }
-			set { m_Delegates = value; }
 		}
 
 		public List<Entry> delegates {
 			get { return m_Delegates; }
-			set { m_Delegates = value; }
 		}
 
 		public class TriggerEvent : UnityEvent<BaseEventData> {
@@ -136,14 +103,5 @@ namespace UnityEngine.UI {
 
 	public class Text : Graphic {
 		public string text;
-		public int fontSize = 14;
-	}
-
-	/// <summary>Engine.ClickUI on its object invokes onClick.</summary>
-	public class Button : MonoBehaviour {
-		public class ButtonClickedEvent : UnityEvent {
-		}
-
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 	}
 }

@@ -496,7 +496,8 @@ namespace TorvoLor.Adventure
 				// is used plainly.
 				if (usableItem is IUsableWithItem)
 				{
-					_useWithItem = _inventory.selectedItem;
+					// A dropped item is still the dragged one here (DropItemOnScene), with nothing selected.
+					_useWithItem = _inventory.draggedItem != null ? _inventory.draggedItem : _inventory.selectedItem;
 				}
 				else
 				{

@@ -36,6 +36,7 @@ namespace TorvoLor.Framework {
 		public List<GameObject> prefabs = new List<GameObject>();
 
 		private bool _levelWasLoaded;
+		private bool _inSequence;
 
 		/// <summary>
 		/// The first controller wins and is kept across loads; a second one gets false.
@@ -99,16 +100,21 @@ namespace TorvoLor.Framework {
 			Time.timeScale = 0f;
 		}
 
+		/// <summary>
+		/// Back to the sequence when one was playing at the pause.
+		/// </summary>
 		public void Resume() {
-			state = GameState.Running;
+			state = _inSequence ? GameState.Sequence : GameState.Running;
 			Time.timeScale = 1f;
 		}
 
 		public void StartSequence() {
 			state = GameState.Sequence;
+			_inSequence = true;
 		}
 
 		public void EndSequence() {
+			_inSequence = false;
 			if (state == GameState.Sequence) {
 				state = GameState.Running;
 			}

@@ -32,7 +32,10 @@ namespace TorvoLor.Framework {
 		/// </summary>
 		public Vector2 movement { get { return _movement; } }
 		public bool hasMovement { get { return _movement != Vector2.zero; } }
-		public bool directionChanged { get { return _movement != _lastMovement; } }
+		/// <summary>
+		/// True while a direction is held and in the frame it changes, so a held stick keeps moving.
+		/// </summary>
+		public bool directionChanged { get { return hasMovement || _movement != _lastMovement; } }
 
 		public bool action1WasPressed { get { return _device.Action1.WasPressed; } }
 		public bool action2WasPressed { get { return _device.Action2.WasPressed; } }

@@ -60,8 +60,8 @@ namespace TorvoLor.Framework
 		/// <summary>
 		/// A* over the cells and their eight neighbours; a diagonal step needs both cells beside it
 		/// free. The path holds the cell centres after the start's cell and ends at endPos itself
-		/// when its cell is free. When that cell is blocked or outside the grid, the path ends at the
-		/// reachable free cell nearest to endPos. A free end that cannot be reached gives no path.
+		/// when its cell is free and reachable. When that cell is blocked, outside the grid or
+		/// enclosed, the path ends at the reachable free cell nearest to endPos.
 		/// </summary>
 		public void GetPath(Vector2 startPos, Vector2 endPos, Vector2Path vectorPath)
 		{
@@ -103,17 +103,15 @@ namespace TorvoLor.Framework
 				}
 				closed[cell] = true;
 
-				if(endIsFree)
+				if(endIsFree && cell == end)
 				{
-					if(cell == end)
-					{
-						goal = cell;
-						break;
-					}
+					goal = cell;
+					break;
 				}
-				else if(!_blocked[cell])
+
+				if(!_blocked[cell])
 				{
-					// Without a free end every reachable cell is visited; the nearest to endPos wins.
+					// Without a reachable end every reachable cell is visited; the nearest to endPos wins.
 					float distance = (GetCenter(cell) - endPos).sqrMagnitude;
 					if(distance < goalDistance)
 					{
@@ -156,7 +154,7 @@ namespace TorvoLor.Framework
 				vectorPath.Insert(0, GetCenter(cell));
 			}
 
-			if(endIsFree)
+			if(endIsFree && goal == end)
 			{
 				if(vectorPath.Count > 0)
 				{
