@@ -8,6 +8,7 @@ using UnityEngine.UI;
 using Xunit;
 using Example;
 using TorvoLor.Adventure;
+using TorvoLor.Core;
 using TorvoLor.Framework;
 using TorvoLor.StoryCrafter;
 
@@ -263,6 +264,19 @@ namespace Tests {
 			shown = Shown();
 			Assert.Contains("PortraitText \"Hero\"", shown);
 			Assert.Contains("Choice0 \"A friend.\"; Choice1 \"Nobody.\"", shown);
+		}
+
+		[Fact]
+		public void LanguageChange_ReloadsTheShownLineFromTheTextTable() {
+			NewGame();
+			Sequence note = ScriptableObject.CreateInstance<Sequence>();
+			note.items.Add(new StoryItem { id = 0, type = StoryItem.StoryItemType.Start, next = 1 });
+			StoryItem line = new StoryItem { id = 1, type = StoryItem.StoryItemType.Text, asset = game.mainSpeaker, content = "The inventory is empty", contentKey = "InventoryEmpty" };
+			note.items.Add(line);
+			game.sequencePlayer.Play(note);
+			Play("wait 0.5");
+			TextManager.language = "de";
+			Assert.Equal("Das Inventar ist leer", line.content);
 		}
 
 		[Fact]

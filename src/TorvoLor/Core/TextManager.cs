@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Text;
 
 namespace TorvoLor.Core {
 	/// <summary>
@@ -66,8 +65,8 @@ namespace TorvoLor.Core {
 			}
 
 			using (StreamReader reader = new StreamReader(assembly.GetManifestResourceStream(resource))) {
-				List<string> languages = ReadRow(reader.ReadLine());
-				for (int i = 1; i < languages.Count; i++) {
+				string[] languages = reader.ReadLine().Split(',');
+				for (int i = 1; i < languages.Length; i++) {
 					_texts[languages[i]] = new Dictionary<string, string>();
 				}
 				if (_language == null) {
@@ -75,45 +74,12 @@ namespace TorvoLor.Core {
 				}
 
 				for (string line = reader.ReadLine(); line != null; line = reader.ReadLine()) {
-					List<string> row = ReadRow(line);
-					for (int i = 1; i < row.Count && i < languages.Count; i++) {
+					string[] row = line.Split(',');
+					for (int i = 1; i < row.Length && i < languages.Length; i++) {
 						_texts[languages[i]][row[0]] = row[i];
 					}
 				}
 			}
-		}
-
-		/// <summary>
-		/// Splits a line at its commas; a field in double quotes may hold commas, and "" in it is
-		/// one quote.
-		/// </summary>
-		private static List<string> ReadRow(string line) {
-			List<string> fields = new List<string>();
-			StringBuilder field = new StringBuilder();
-			bool quoted = false;
-
-			for (int i = 0; i < line.Length; i++) {
-				char c = line[i];
-				if (quoted) {
-					if (c == '"' && i + 1 < line.Length && line[i + 1] == '"') {
-						field.Append('"');
-						i++;
-					} else if (c == '"') {
-						quoted = false;
-					} else {
-						field.Append(c);
-					}
-				} else if (c == '"') {
-					quoted = true;
-				} else if (c == ',') {
-					fields.Add(field.ToString());
-					field.Clear();
-				} else if (c != '\r') {
-					field.Append(c);
-				}
-			}
-			fields.Add(field.ToString());
-			return fields;
 		}
 	}
 }
