@@ -122,7 +122,13 @@ namespace Example {
 				case "ToggleInventory": ui.ToggleInventory(); break;
 				case "Save": game.saveGameManager.Save(int.Parse(words[2])); break;
 				case "Load": game.saveGameManager.Load(int.Parse(words[2])); break;
-				case "LoadAutoSave": game.saveGameManager.LoadAutoSave(); break;
+				case "LoadAutoSave":
+					// The menu offers it only while there is one.
+					if (!game.saveGameManager.hasAutosave) {
+						throw new ArgumentException("no auto save");
+					}
+					game.saveGameManager.LoadAutoSave();
+					break;
 				case "QuickSave": game.saveGameManager.QuickSave(); break;
 				case "QuickLoad": game.saveGameManager.QuickLoad(); break;
 				case "DeleteAllSaveGames": SaveGameManager.DeleteAllSaveGames(); break;

@@ -19,7 +19,7 @@ namespace Example {
 					if (!Player.Run(line)) {
 						throw new ArgumentException("unknown command");
 					}
-				} catch (ArgumentException e) {
+				} catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException) {
 					Console.WriteLine(e.Message);
 					failed++;
 					continue;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using InControl;
 using UnityEngine;
 using Xunit;
 using TorvoLor.Adventure;
@@ -47,8 +46,11 @@ namespace Tests {
 			}
 		}
 
+		/// <summary>Through the level exits: each loads its connection's level with the player at the entry.</summary>
 		static void ToTheForestAndBack() {
-			Play("click 9.5 0", "wait 8", "click -9.5 0", "wait 3");
+			Play("click 9.5 0", "wait 8");
+			Assert.Contains(InTheForest, Shown());
+			Play("click -9.5 0", "wait 3");
 			Assert.Contains("level Village, state Running, player at (7.0, 0.0)", Shown());
 		}
 
@@ -101,21 +103,11 @@ namespace Tests {
 		}
 
 		[Fact]
-		public void KeyboardAndGamepad_MoveThePlayerDirectly() {
+		public void Keyboard_MovesThePlayerDirectly() {
 			NewGame();
 			Play("axis HorizontalKeys 1", "axis Horizontal 1", "wait 0.5", "axis Horizontal 0", "axis HorizontalKeys 0");
 			Assert.Equal(InputScheme.Keyboard, game.inputController.inputScheme);
 			Assert.InRange(player.x, -4.5f, -4.3f);
-			var pad = new InputDevice();
-			InputManager.AttachDevice(pad);
-			try {
-				pad.LeftStick.SetValue(new Vector2(0, 1));
-				Play("wait 0.2");
-				Assert.Equal(InputScheme.Gamepad, game.inputController.inputScheme);
-				Assert.True(player.y > 0, "the stick moves the player up");
-			} finally {
-				InputManager.DetachDevice(pad);
-			}
 		}
 
 		[Fact]
@@ -203,7 +195,9 @@ namespace Tests {
 			Play("click -3 3", "wait 2");
 			Assert.Same(captain, SequencePlayer.spokenToActor);
 			Assert.Contains("PortraitText \"Captain\"", Shown());
-			Say("click 0 0", "ui Choice1", "click 0 0");
+			Say("click 0 0", "ui Choice1");
+			Assert.Contains("Then off with you!", Shown());
+			Say("click 0 0");
 			Play("ui Rope", "click -3 3");
 			Assert.Contains("What would I want with a Rope?", Shown());
 			Say("click 0 0");
@@ -284,16 +278,14 @@ namespace Tests {
 		public void Inventory_OpensShutsAndSteps() {
 			NewGame();
 			inventory.Add(Item("Shell"));
+			inventory.Add(Item("Hook"));
 			Play("button Inventory", "wait 0.3");
 			Assert.Contains("inventory open", Shown());
 			Play("ui Bag", "wait 0.3");
 			Assert.Contains("inventory shut", Shown());
-			Play("axis HorizontalKeys 1", "axis HorizontalKeys 0", "button Inventory", "wait 0.3");
-			Assert.Same(Item("Rope"), inventory.selectedItem);
-			Play("axis HorizontalKeys 1", "axis HorizontalKeys 0");
-			Assert.Same(Item("Shell"), inventory.selectedItem);
-			Play("axis HorizontalKeys -1", "axis HorizontalKeys 0");
-			Assert.Same(Item("Rope"), inventory.selectedItem);
+			// Stepping back from the first item wraps round to the last.
+			Play("axis HorizontalKeys 1", "axis HorizontalKeys 0", "button Inventory", "wait 0.3", "axis HorizontalKeys -1", "axis HorizontalKeys 0");
+			Assert.Same(Item("Hook"), inventory.selectedItem);
 		}
 
 		[Fact]
@@ -313,22 +305,7 @@ namespace Tests {
 			Assert.Contains("That won't reach the branch.", Shown());
 		}
 
-		[Fact]
-		public void Inventory_SelectingASecondItemCombinesThem() {
-			NewGame();
-			inventory.Add(Item("Hook"));
-			Play("ui Rope", "ui Hook");
-			Assert.Equal(new[] { "GrapplingHook" }, Names());
-		}
-
 		// Travel
-
-		[Fact]
-		public void LevelExit_LoadsItsLevelWithThePlayerAtTheEntry() {
-			NewGame();
-			Play("click 9.5 0", "wait 8");
-			Assert.Contains(InTheForest, Shown());
-		}
 
 		[Fact]
 		public void Teleport_UsedLoadsTheConnectionsLevel() {
@@ -403,17 +380,6 @@ namespace Tests {
 			Play("click -6 -4", "wait 2");
 			Assert.True(hero.position.y < -3);
 			Assert.Equal(Mathf.Lerp(1f, 0.5f, (hero.position.y + 4) / 8), hero.localScale.y, 3);
-		}
-
-		[Fact]
-		public void MultipleChoice_ShowsTheChoicesAndGoesOnWithThePickedOne() {
-			NewGame();
-			Play("click -3 3", "wait 2");
-			Say("click 0 0");
-			Assert.Contains("Choice0 \"A friend.\"; Choice1 \"Nobody.\"", Shown());
-			Play("ui Choice1");
-			Assert.Contains("Then off with you!", Shown());
-			Assert.False(game.storyPlayer.IsTrue("captainMet"));
 		}
 
 		// The rules

@@ -41,14 +41,22 @@ namespace Tests {
 			return Player.Describe();
 		}
 
+		/// <summary>
+		/// Cleans up whatever happened, then fails the test if a script threw.
+		/// </summary>
 		public void Dispose() {
-			Assert.Equal(0, Engine.exceptionCount);
-			TextManager.language = "en";
-			BaseUIManager.useBigFont = false;
-			Engine.Reset();
-			if (Directory.Exists(_saveFolder)) {
-				Directory.Delete(_saveFolder, true);
+			int exceptions = Engine.exceptionCount;
+			try {
+				Engine.Reset();
+			} finally {
+				TextManager.language = "en";
+				BaseUIManager.useBigFont = false;
+				if (Directory.Exists(_saveFolder)) {
+					Directory.Delete(_saveFolder, true);
+				}
+				Application.persistentDataPath = null;
 			}
+			Assert.Equal(0, exceptions);
 		}
 	}
 }

@@ -108,11 +108,12 @@ namespace Tests {
 			Assert.IsType<Value<int>>(result[2]);
 			Assert.Equal(result, posted);
 
-			// The three events: pre-evaluation on the table and each entry, hits, post with the result.
+			// The three events: pre-evaluation once on the table and each entry, hits, post on each
+			// dropped entry and the table with what it yielded.
 			Assert.Equal(new[] {
 				"pre outer", "pre inner", "pre mint",
-				"hit inner", "pre inner", "pre gem", "hit gem", "hit gem", "post inner 2",
-				"hit mint", "post outer 3" }, log);
+				"hit inner", "pre gem", "hit gem", "post gem 1", "hit gem", "post gem 1", "post inner 2",
+				"hit mint", "post mint 1", "post outer 3" }, log);
 
 			// Each evaluation is new: the creator makes another instance.
 			Assert.Equal("2", outer.rdsResult.Last().ToString(0));

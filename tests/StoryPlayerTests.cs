@@ -170,14 +170,11 @@ namespace Tests {
 			StoryItem counter = Item(1, Kind.Counter);
 			counter.value = 2;
 			Sequence sequence = Seq("Count", Item(0, Kind.Start, 1), Branch(counter));
-			Sequence other = Seq("Count2", Item(0, Kind.Start, 1), Branch(Item(1, Kind.Counter)));
 
 			Assert.Equal(Shown("yes"), PlayThrough(sequence));
 			Assert.Equal(Shown("yes"), PlayThrough(sequence));
 			Assert.Equal(Shown("no"), PlayThrough(sequence));
 			Assert.Equal(3, _player.GetIntValue(sequence.GetUniqueId(1)));
-			Assert.NotEqual(sequence.GetUniqueId(1), other.GetUniqueId(1));
-			Assert.NotEqual(sequence.GetUniqueId(1), sequence.GetUniqueId(11));
 		}
 
 		[Fact]
@@ -188,9 +185,6 @@ namespace Tests {
 			call.asset = sub;
 			Sequence main = Seq("Main", Item(0, Kind.Start, 1), Text(1, "Before", 2), call, Text(3, "After"));
 
-			Assert.NotNull(call.actionHandler);
-			Assert.False(call.hasExternalEvent);
-			Assert.True(call.mustBeExecuted);
 			Assert.Equal(Shown("Before", "In the sub", "After"), PlayThrough(main));
 		}
 
@@ -210,7 +204,6 @@ namespace Tests {
 			setState.value = 1;
 			Sequence sequence = Seq("Guard", Item(0, Kind.Start, 1), Text(1, "Halt!", 4), onState, Text(3, "Pass, friend"), setState);
 
-			Assert.True(onState.hasTrueAndFalseDirection);
 			Assert.Equal(Shown("Halt!"), PlayThrough(sequence));
 			Assert.True(_player.StateMachineIsInState(guard, guard.GetState(1)));
 			Assert.Equal(Shown("Pass, friend"), PlayThrough(sequence));

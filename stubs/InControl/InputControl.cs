@@ -3,7 +3,7 @@ namespace InControl
 {
 	/// <summary>
 	/// The host sets the state with SetPressed; it is held until changed and becomes visible at the
-	/// next InputManager.Update, so WasPressed is true for exactly one update.
+	/// next frame (the first read of InputManager.ActiveDevice in a frame), so WasPressed is true for exactly one frame.
 	/// </summary>
 	public class InputControl
 	{

@@ -1,18 +1,26 @@
 // Stand-in for the InControl input library (no registry serves it): the attached devices.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace InControl
 {
 	public static class InputManager
 	{
 		private static readonly List<InputDevice> _devices = new List<InputDevice>();
+		private static int _committedFrame = -1;
 
 		/// <summary>
-		/// The device attached last; null when none is attached.
+		/// The device attached last; null when none is attached. The first read in a frame updates the devices.
 		/// </summary>
 		public static InputDevice ActiveDevice
 		{
-			get { return _devices.Count > 0 ? _devices[_devices.Count - 1] : null; }
+			get {
+				if (_committedFrame != Time.frameCount) {
+					_committedFrame = Time.frameCount;
+					Update();
+				}
+				return _devices.Count > 0 ? _devices[_devices.Count - 1] : null;
+			}
 		}
 
 		/// <summary>
@@ -30,9 +38,9 @@ namespace InControl
 		}
 
 		/// <summary>
-		/// Called once a frame: the states the host set become the devices' current states.
+		/// The states the host set become the devices' current states.
 		/// </summary>
-		public static void Update()
+		private static void Update()
 		{
 			foreach (InputDevice device in _devices) {
 				device.Commit();

@@ -5,16 +5,13 @@ namespace InControl
 {
 	/// <summary>
 	/// The host sets the stick with SetValue; it is held until changed and becomes visible at the
-	/// next InputManager.Update.
+	/// next frame (the first read of InputManager.ActiveDevice in a frame).
 	/// </summary>
 	public class TwoAxisInputControl
 	{
 		private Vector2 _nextValue;
 
 		public Vector2 Value { get; private set; }
-		public Vector2 Vector { get { return Value; } }
-		public float X { get { return Value.x; } }
-		public float Y { get { return Value.y; } }
 
 		public void SetValue(Vector2 value)
 		{

@@ -96,12 +96,12 @@ namespace UnityEngine {
 	}
 
 	/// <summary>
-	/// An animator without clips: it rests in idleState; SetTrigger(t) puts it in state t for stateSeconds of
+	/// An animator without clips: it rests in idleState; SetTrigger(t) puts it in state t for StateSeconds of
 	/// scaled time, then it goes back to idleState.
 	/// </summary>
 	public class Animator : Behaviour {
 		public string idleState = "Idle";
-		public float stateSeconds = 0.5f;
+		const float StateSeconds = 0.5f;
 		string _state;
 		double _stateUntil;
 		readonly Dictionary<string, bool> _bools = new Dictionary<string, bool>();
@@ -111,7 +111,7 @@ namespace UnityEngine {
 		public void SetTrigger(string name) {
 			lastTrigger = name;
 			_state = name;
-			_stateUntil = Time.timeValue + stateSeconds;
+			_stateUntil = Time.timeValue + StateSeconds;
 		}
 
 		public void SetBool(string name, bool value) {

@@ -121,8 +121,6 @@ namespace UnityEngine {
 
 		/// <summary>Destroys everything and forgets all state, for the next test.</summary>
 		public static void Reset() {
-			_queuedLevel = null;
-			_pendingAwake.Clear();
 			_buildDepth = 0;
 			for (int round = 0; round < 10 && objects.Count > 0; round++) {
 				foreach (GameObject go in objects.ToArray()) {

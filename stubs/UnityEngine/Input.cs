@@ -3,13 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine {
 	public enum KeyCode {
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276,
 		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
 	}
 

@@ -55,59 +55,68 @@ namespace rds {
 		}
 
 		/// <summary>
-		/// Pre-evaluation on the table and every entry; then the enabled always-drops, then
-		/// (rdsCount minus those) draws weighted by rdsProbability among the enabled entries, where a
-		/// unique entry that dropped already is out. A hit entry gets rdsHit; a table adds its own
-		/// result, a creator a new instance. Post-evaluation on the table carries the result.
+		/// Pre-evaluation on the table and every entry (once per draw, also for a nested table); then the
+		/// enabled always-drops, then (rdsCount minus those) draws weighted by rdsProbability among the
+		/// enabled entries, where a unique entry that dropped already is out. A hit entry gets rdsHit; a
+		/// table adds its own result, a creator a new instance. Post-evaluation on each dropped entry
+		/// and on the table carries what it yielded.
 		/// </summary>
 		public IEnumerable<IRDSObject> rdsResult {
 			get {
-				List<IRDSObject> result = new List<IRDSObject>();
-				List<IRDSObject> dropped = new List<IRDSObject>();
-
 				OnRDSPreResultEvaluation(EventArgs.Empty);
-				foreach (IRDSObject entry in _contents) {
-					entry.OnRDSPreResultEvaluation(EventArgs.Empty);
-				}
+				return Evaluate();
+			}
+		}
 
-				List<IRDSObject> always = _contents.Where(entry => entry.rdsEnabled && entry.rdsAlways).ToList();
-				foreach (IRDSObject entry in always) {
-					Drop(entry, result, dropped);
-				}
+		/// <summary>
+		/// The draw after this table's own pre-evaluation, which a nested table got with its siblings.
+		/// </summary>
+		private List<IRDSObject> Evaluate() {
+			List<IRDSObject> result = new List<IRDSObject>();
+			List<IRDSObject> dropped = new List<IRDSObject>();
 
-				for (int i = always.Count; i < rdsCount; i++) {
-					List<IRDSObject> candidates = _contents.Where(entry => entry.rdsEnabled && !(entry.rdsUnique && dropped.Contains(entry))).ToList();
-					double total = candidates.Sum(entry => entry.rdsProbability);
-					if (total <= 0) {
+			foreach (IRDSObject entry in _contents) {
+				entry.OnRDSPreResultEvaluation(EventArgs.Empty);
+			}
+
+			List<IRDSObject> always = _contents.Where(entry => entry.rdsEnabled && entry.rdsAlways).ToList();
+			foreach (IRDSObject entry in always) {
+				Drop(entry, result, dropped);
+			}
+
+			for (int i = always.Count; i < rdsCount; i++) {
+				List<IRDSObject> candidates = _contents.Where(entry => entry.rdsEnabled && !(entry.rdsUnique && dropped.Contains(entry))).ToList();
+				double total = candidates.Sum(entry => entry.rdsProbability);
+				if (total <= 0) {
+					break;
+				}
+				double hit = rdsRandom.NextDouble() * total;
+				IRDSObject picked = candidates[candidates.Count - 1];
+				foreach (IRDSObject entry in candidates) {
+					hit -= entry.rdsProbability;
+					if (hit < 0) {
+						picked = entry;
 						break;
 					}
-					double hit = rdsRandom.NextDouble() * total;
-					IRDSObject picked = candidates[candidates.Count - 1];
-					foreach (IRDSObject entry in candidates) {
-						hit -= entry.rdsProbability;
-						if (hit < 0) {
-							picked = entry;
-							break;
-						}
-					}
-					Drop(picked, result, dropped);
 				}
-
-				OnRDSPostResultEvaluation(new ResultEventArgs(result));
-				return result;
+				Drop(picked, result, dropped);
 			}
+
+			OnRDSPostResultEvaluation(new ResultEventArgs(result));
+			return result;
 		}
 
 		private static void Drop(IRDSObject entry, List<IRDSObject> result, List<IRDSObject> dropped) {
 			dropped.Add(entry);
 			entry.OnRDSHit(EventArgs.Empty);
-			if (entry is IRDSTable) {
-				result.AddRange(((IRDSTable)entry).rdsResult);
-			} else if (entry is IRDSObjectCreator) {
-				result.Add(((IRDSObjectCreator)entry).rdsCreateInstance());
-			} else {
-				result.Add(entry);
+			if (entry is RDSTable) {
+				// A table posts its own result.
+				result.AddRange(((RDSTable)entry).Evaluate());
+				return;
 			}
+			IRDSObject yielded = entry is IRDSObjectCreator ? ((IRDSObjectCreator)entry).rdsCreateInstance() : entry;
+			result.Add(yielded);
+			entry.OnRDSPostResultEvaluation(new ResultEventArgs(new[] { yielded }));
 		}
 
 		public void OnRDSPreResultEvaluation(EventArgs e) {

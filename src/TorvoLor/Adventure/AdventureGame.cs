@@ -211,7 +211,7 @@ namespace TorvoLor.Adventure {
 		public void Load(string levelName) {
 			// A running sequence is stopped first so its events do not fire into the scene that
 			// replaces it.
-			if (state == GameState.Sequence) {
+			if (storyPlayer.isPlaying) {
 				storyPlayer.Stop();
 			}
 

@@ -51,6 +51,7 @@ namespace TorvoLor.Adventure
 		
 		public override void OnDestroy()
 		{
+			base.OnDestroy();
 			if(AdventureGame.Instance.storyPlayer.HasIntValue(gameObject.name))
 			{
 				// A value still at 0 is dropped on destroy; Start seeds it again on the next load.

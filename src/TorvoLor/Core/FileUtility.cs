@@ -18,14 +18,7 @@ namespace TorvoLor.Core {
 			return File.ReadAllText(path);
 		}
 
-		/// <summary>
-		/// Creates the folder when it is missing.
-		/// </summary>
 		public static void WriteTextFile(string path, string text) {
-			string folder = Path.GetDirectoryName(path);
-			if (!string.IsNullOrEmpty(folder)) {
-				Directory.CreateDirectory(folder);
-			}
 			File.WriteAllText(path, text);
 		}
 

@@ -5,12 +5,9 @@ namespace TorvoLor.Core {
 		private static readonly System.Random _random = new System.Random();
 
 		/// <summary>
-		/// One element chosen at random, each equally likely; default(T) for an empty list.
+		/// One element chosen at random, each equally likely.
 		/// </summary>
 		public static T PickRandom<T>(this IList<T> list) {
-			if (list.Count == 0) {
-				return default(T);
-			}
 			return list[_random.Next(list.Count)];
 		}
 	}

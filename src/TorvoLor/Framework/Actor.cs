@@ -21,7 +21,6 @@ namespace TorvoLor.Framework
 		Vector2 _movement;
 
 		public ActorTarget target { get { return _target; } }
-		public ActorState state { get { return _state; } }
 		public bool isAlive { get { return _state != ActorState.Dead; } }
 		public Vector3 position { get { return transform.position; } }
 		public Vector2 position2D { get { return transform.position; } }

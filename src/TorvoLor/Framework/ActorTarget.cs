@@ -75,12 +75,6 @@ namespace TorvoLor.Framework
 
 		IPathField GetPathField()
 		{
-			// A grid set earlier is dropped once its level is gone.
-			if(_pathField is Object && !(Object)_pathField)
-			{
-				_pathField = null;
-			}
-
 			if(_pathField != null)
 			{
 				return _pathField;

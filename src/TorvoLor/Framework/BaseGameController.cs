@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace TorvoLor.Framework {
@@ -30,10 +29,6 @@ namespace TorvoLor.Framework {
 		public GamepadInput gamepadInput;
 		public ApplicationInfo applicationInfo = new ApplicationInfo();
 		public GameStateData gameStateData = new GameStateData();
-		/// <summary>
-		/// Looked through by GetPrefab.
-		/// </summary>
-		public List<GameObject> prefabs = new List<GameObject>();
 
 		private bool _levelWasLoaded;
 		private bool _inSequence;
@@ -54,10 +49,9 @@ namespace TorvoLor.Framework {
 		}
 
 		/// <summary>
-		/// Updates the gamepad devices once a frame and keeps gamepadInput while one is attached.
+		/// Keeps gamepadInput, updated once a frame, while a gamepad is attached.
 		/// </summary>
 		protected virtual void Update() {
-			InControl.InputManager.Update();
 			if (InControl.InputManager.ActiveDevice != null) {
 				if (gamepadInput == null) {
 					gamepadInput = new GamepadInput();
@@ -85,7 +79,8 @@ namespace TorvoLor.Framework {
 			}
 
 			LoadLevelData();
-			state = GameState.Running;
+			// A story that goes on across the load (TeleportAction) keeps the game in its sequence.
+			state = _inSequence ? GameState.Sequence : GameState.Running;
 		}
 
 		/// <summary>
@@ -121,14 +116,9 @@ namespace TorvoLor.Framework {
 		}
 
 		/// <summary>
-		/// The first of the prefabs that holds a component of the type; null when none does.
+		/// The prefab the game uses for the type; the base controller holds none.
 		/// </summary>
 		public virtual object GetPrefab(Type type) {
-			foreach (GameObject prefab in prefabs) {
-				if (prefab != null && prefab.GetComponent(type) != null) {
-					return prefab;
-				}
-			}
 			return null;
 		}
 	}

@@ -10,7 +10,7 @@ namespace TorvoLor.Framework {
 		/// <summary>
 		/// How far the movement must go along an axis to count as a direction press.
 		/// </summary>
-		public float directionThreshold = 0.5f;
+		private const float directionThreshold = 0.5f;
 
 		private InputDevice _device;
 		private Vector2 _movement;

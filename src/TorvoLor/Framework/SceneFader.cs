@@ -16,12 +16,16 @@ namespace TorvoLor.Framework {
 		private float _seconds;
 		private float _time;
 
+		void Awake() {
+			_image = GetComponent<Image>();
+			enabled = false;
+		}
+
 		public void FadeIn() {
 			FadeIn(duration);
 		}
 
 		public void FadeIn(float seconds) {
-			_image = GetComponent<Image>();
 			_seconds = seconds;
 			_time = 0f;
 			_image.enabled = true;
@@ -30,11 +34,6 @@ namespace TorvoLor.Framework {
 		}
 
 		void Update() {
-			if (_image == null) {
-				enabled = false;
-				return;
-			}
-
 			_time += Time.deltaTime;
 
 			if (_time >= _seconds) {

@@ -47,16 +47,11 @@ namespace TorvoLor.Framework
 		}
 
 		/// <summary>
-		/// The ActionPivot on this object or its children, else anywhere under its root.
+		/// The ActionPivot on this object or its children.
 		/// </summary>
 		protected ActionPivot FindActionPivot()
 		{
-			ActionPivot pivot = GetComponentInChildren<ActionPivot>();
-			if(pivot == null)
-			{
-				pivot = transform.root.GetComponentInChildren<ActionPivot>();
-			}
-			return pivot;
+			return GetComponentInChildren<ActionPivot>();
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Reflection;
 using TorvoLor.Core;
 
 namespace TorvoLor.StoryCrafter {
@@ -78,8 +77,8 @@ namespace TorvoLor.StoryCrafter {
 		}
 
 		/// <summary>
-		/// An instance of the action class named by actionName, made once; null when no loaded
-		/// class of that name is a story action.
+		/// An instance of the action class named by actionName, made once; null when no class of
+		/// the game of that name is a story action.
 		/// </summary>
 		public object actionHandler {
 			get {
@@ -144,33 +143,16 @@ namespace TorvoLor.StoryCrafter {
 		}
 
 		private static object CreateHandler(string typeName) {
-			if (string.IsNullOrEmpty(typeName)) {
-				return null;
-			}
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()) {
-				Type found = assembly.GetType(typeName);
-				if (IsAction(found)) {
-					return Activator.CreateInstance(found);
-				}
-			}
-			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies()) {
-				Type[] types;
-				try {
-					types = assembly.GetTypes();
-				} catch (ReflectionTypeLoadException e) {
-					types = e.Types;
-				}
-				foreach (Type candidate in types) {
-					if (candidate != null && candidate.Name == typeName && IsAction(candidate)) {
-						return Activator.CreateInstance(candidate);
-					}
+			foreach (Type candidate in typeof(StoryItem).Assembly.GetTypes()) {
+				if ((candidate.FullName == typeName || candidate.Name == typeName) && IsAction(candidate)) {
+					return Activator.CreateInstance(candidate);
 				}
 			}
 			return null;
 		}
 
 		private static bool IsAction(Type candidate) {
-			return candidate != null && !candidate.IsAbstract && typeof(IStoryCrafterAction).IsAssignableFrom(candidate);
+			return !candidate.IsAbstract && typeof(IStoryCrafterAction).IsAssignableFrom(candidate);
 		}
 	}
 }

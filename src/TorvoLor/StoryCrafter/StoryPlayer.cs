@@ -263,8 +263,7 @@ namespace TorvoLor.StoryCrafter
 
 		private void StartPlayingInSubsequence()
 		{
-			// No play here: the calling item runs inside PlayFromCurrent, whose loop goes on
-			// into the subsequence. A nested loop would raise its stopping item a second time.
+			// The running PlayFromCurrent loop plays on into the subsequence.
 			_currentItem = GetStartItem();
 		}
 

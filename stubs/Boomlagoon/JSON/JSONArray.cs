@@ -12,7 +12,7 @@ namespace Boomlagoon.JSON
 		public JSONValue this[int index] { get { return _values[index]; } }
 
 		/// <summary>
-		/// Strings, numbers, booleans, objects and arrays convert to JSONValue, so Add("text") works.
+		/// Strings, numbers, objects and arrays convert to JSONValue, so Add("text") works.
 		/// </summary>
 		public void Add(JSONValue value)
 		{

@@ -16,17 +16,12 @@ namespace Boomlagoon.JSON
 		private readonly Dictionary<string, JSONValue> _values = new Dictionary<string, JSONValue>();
 
 		/// <summary>
-		/// Strings, numbers, booleans, objects and arrays convert to JSONValue. A key added twice keeps
+		/// Strings, numbers, objects and arrays convert to JSONValue. A key added twice keeps
 		/// the last value.
 		/// </summary>
 		public void Add(string key, JSONValue value)
 		{
 			_values[key] = value ?? new JSONValue((string)null);
-		}
-
-		public bool ContainsKey(string key)
-		{
-			return _values.ContainsKey(key);
 		}
 
 		/// <summary>
@@ -39,7 +34,7 @@ namespace Boomlagoon.JSON
 		}
 
 		/// <summary>
-		/// The getters below give null (NaN, false) when the key is missing or holds another type.
+		/// The getters below give null (NaN) when the key is missing or holds another type.
 		/// </summary>
 		public JSONObject GetObject(string key)
 		{
@@ -63,12 +58,6 @@ namespace Boomlagoon.JSON
 		{
 			JSONValue value = GetValue(key);
 			return value != null && value.Type == JSONValueType.Number ? value.Number : double.NaN;
-		}
-
-		public bool GetBoolean(string key)
-		{
-			JSONValue value = GetValue(key);
-			return value != null && value.Type == JSONValueType.Boolean && value.Boolean;
 		}
 
 		public IEnumerator<KeyValuePair<string, JSONValue>> GetEnumerator()

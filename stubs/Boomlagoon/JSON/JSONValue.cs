@@ -48,7 +48,6 @@ namespace Boomlagoon.JSON
 
 		public static implicit operator JSONValue(string value) { return new JSONValue(value); }
 		public static implicit operator JSONValue(double value) { return new JSONValue(value); }
-		public static implicit operator JSONValue(bool value) { return new JSONValue(value); }
 		public static implicit operator JSONValue(JSONObject value) { return new JSONValue(value); }
 		public static implicit operator JSONValue(JSONArray value) { return new JSONValue(value); }
 
