@@ -350,7 +350,7 @@ namespace TorvoLor.Adventure
 				Deselect();
 				return;
 			}
-			ItemCombination combination = selectedItem != null ? GetItemCombination(selectedItem, _items[displayItem.index]) : null;
+			ItemCombination combination = GetItemCombination(selectedItem, _items[displayItem.index]);
 			if(combination != null)
 			{
 				_cursorPos = -1;
