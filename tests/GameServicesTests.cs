@@ -105,8 +105,11 @@ namespace Tests {
 				File.Delete(shot);
 			}
 
-			Play("call LoadMainMenu", "wait 1");
+			// Going to the main menu during a dialogue ends it.
+			Play("click -3 3", "wait 0.5", "call LoadMainMenu", "wait 1");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
+			Assert.Equal(GameState.Running, game.state);
+			Assert.DoesNotContain("ContentText", Shown());
 			Assert.True(game.saveGameManager.hasAutosave);
 			Play("call LoadAutoSave", "wait 1", "call EndGame", "wait 1");
 			Assert.Equal("MainMenu", Application.loadedLevelName);
@@ -236,15 +239,22 @@ namespace Tests {
 			Sequence pictures = ScriptableObject.CreateInstance<Sequence>();
 			pictures.items.Add(new StoryItem { id = 0, type = StoryItem.StoryItemType.Start, next = 1 });
 			pictures.items.Add(Custom(1, "LogoAction", "1", Sprite.Create("Logo"), 2));
-			pictures.items.Add(Custom(2, "ImageAction", "", Sprite.Create("Map"), -1));
+			pictures.items.Add(Custom(2, "ImageAction", "", Sprite.Create("Map"), 3));
+			pictures.items.Add(new StoryItem { id = 3, type = StoryItem.StoryItemType.Set, setConditionType = StoryItem.SetConditionType.SetNumber, key = "gold", content = "9", next = 4 });
+			pictures.items.Add(Custom(4, "ToggleBackgroundAction", "", null, 5));
+			pictures.items.Add(new StoryItem { id = 5, type = StoryItem.StoryItemType.Text, asset = game.mainSpeaker, content = "Rich: ##gold## gold" });
 			game.sequencePlayer.Play(pictures);
 			Play("wait 0.1");
 			Assert.Contains("ImageDisplay=Logo", Shown());
 			Play("wait 1.2");
 			Assert.Contains("ImageDisplay=Map", Shown());
-			Play("wait 1", "button Use");
-			Assert.DoesNotContain("ImageDisplay", Shown());
-			Play("wait 0.3");
+			Play("wait 1", "button Use", "wait 0.3");
+			string shown = Shown();
+			Assert.DoesNotContain("ImageDisplay", shown);
+			// The placeholder is filled in, and the toggled background stays hidden.
+			Assert.Contains("ContentText \"Rich: 9 gold\"", shown);
+			Assert.DoesNotContain("ContentBackground", shown);
+			Play("click 0 0", "wait 0.3");
 			Assert.Equal(GameState.Running, game.state);
 
 			// The crate's story waits a second, then gives the hook.
@@ -256,7 +266,7 @@ namespace Tests {
 			Play("wait 0.5", "click 0 0");
 
 			Play("click -3 3", "wait 3");
-			string shown = Shown();
+			shown = Shown();
 			Assert.Contains("PortraitText \"Captain\"", shown);
 			Assert.Contains("ContentText \"Ahoy! Who goes there?\"", shown);
 			Play("click 0 0");

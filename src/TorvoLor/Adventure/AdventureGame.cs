@@ -261,6 +261,11 @@ namespace TorvoLor.Adventure {
 		}
 
 		public void MainMenu() {
+			// As in Load(string), a playing story ends here, whatever items follow.
+			if (storyPlayer.isPlaying) {
+				storyPlayer.Stop();
+			}
+
 			Time.timeScale = 1.0f;
 			Load (mainMenuLevel, false);
 		}

@@ -129,7 +129,7 @@ namespace TorvoLor.Adventure {
 		
 		/// <summary>
 		/// Null or empty content hides the text, its shadow and background instead of showing a
-		/// blank box.
+		/// blank box; the background shows only while SequencePlayer.drawBackground is set.
 		/// </summary>
 		void ShowTextContent (string content) {
 			if(!string.IsNullOrEmpty(content))
@@ -143,7 +143,7 @@ namespace TorvoLor.Adventure {
 				}
 				if(_contentBackground != null)
 				{
-					_contentBackground.enabled = true;
+					_contentBackground.enabled = SequencePlayer.drawBackground;
 				}
 			}
 			else

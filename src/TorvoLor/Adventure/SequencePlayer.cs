@@ -213,7 +213,7 @@ namespace TorvoLor.Adventure {
 					}
 				}
 
-				_display.ShowText(speaker, item.content);
+				_display.ShowText(speaker, AdventureGame.Instance.storyPlayer.GetContentFromItem(item));
 			}
 			else if (item.type == StoryItem.StoryItemType.Multi) {
 				// Show choice with the main speaker
