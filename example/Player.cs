@@ -2,9 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
+using InControl;
 using UnityEngine;
 using UnityEngine.UI;
 using TorvoLor.Adventure;
+using TorvoLor.Core;
 using TorvoLor.Framework;
 
 namespace Example {
@@ -16,9 +18,11 @@ namespace Example {
 		public const float FrameTime = 1f / 30f;
 
 		static readonly List<string> _log = new List<string>();
+		static readonly InputDevice _gamepad = new InputDevice();
 
 		public static void Start() {
 			_log.Clear();
+			InputManager.DetachDevice(_gamepad);
 			Application.logMessageReceived -= OnLog;
 			Application.logMessageReceived += OnLog;
 			Levels.LoadFirstLevel();
@@ -69,6 +73,25 @@ namespace Example {
 					Input.SetAxis(words[1], Number(words[2]));
 					Engine.Frame(FrameTime);
 					return true;
+				case "gamepad":
+					if (words[1] == "attach") {
+						InputManager.AttachDevice(_gamepad);
+					} else {
+						InputManager.DetachDevice(_gamepad);
+					}
+					Engine.Frame(FrameTime);
+					return true;
+				case "pad":
+					PressOnGamepad(words[1]);
+					return true;
+				case "stick":
+					_gamepad.LeftStick.SetValue(new Vector2(Number(words[1]), Number(words[2])));
+					Engine.Frame(FrameTime);
+					return true;
+				case "language":
+					TextManager.language = words[1];
+					Engine.Frame(FrameTime);
+					return true;
 				case "call":
 					Call(words);
 					Engine.Frame(FrameTime);
@@ -104,6 +127,20 @@ namespace Example {
 			Input.mousePosition = Camera.main.WorldToScreenPoint(position);
 			Engine.Frame(FrameTime);
 			Input.SetMouseButton(0, false);
+			Engine.Frame(FrameTime);
+		}
+
+		/// <summary>
+		/// Holds a gamepad control down for a frame, then lets go.
+		/// </summary>
+		static void PressOnGamepad(string controlName) {
+			var control = typeof(InputDevice).GetField(controlName)?.GetValue(_gamepad) as InputControl;
+			if (control == null) {
+				throw new ArgumentException("no gamepad control " + controlName);
+			}
+			control.SetPressed(true);
+			Engine.Frame(FrameTime);
+			control.SetPressed(false);
 			Engine.Frame(FrameTime);
 		}
 
@@ -161,8 +198,8 @@ namespace Example {
 		}
 
 		/// <summary>
-		/// The player's view: level, game state, player, inventory, enabled UI texts and images, and
-		/// the engine's log since the last look.
+		/// The player's view: level, game state, player, inventory, enabled UI texts (GUIText too)
+		/// and images, and the engine's log since the last look.
 		/// </summary>
 		public static string Describe() {
 			var lines = new List<string>();
@@ -176,7 +213,10 @@ namespace Example {
 			var texts = UnityEngine.Object.FindObjectsOfType<Text>()
 				.Where(text => text.enabled && text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text) && text.color.a > 0)
 				.Select(text => text.name + " \"" + text.text + "\"");
-			lines.Add("texts: " + string.Join("; ", texts));
+			var guiTexts = UnityEngine.Object.FindObjectsOfType<GUIText>()
+				.Where(text => text.enabled && text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
+				.Select(text => text.name + " \"" + text.text + "\"");
+			lines.Add("texts: " + string.Join("; ", texts.Concat(guiTexts)));
 			var images = UnityEngine.Object.FindObjectsOfType<Image>()
 				.Where(image => image.enabled && image.gameObject.activeInHierarchy && image.color.a > 0)
 				.Select(image => image.sprite != null ? image.name + "=" + image.sprite.name : image.name);

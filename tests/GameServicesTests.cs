@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Boomlagoon.JSON;
-using InControl;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -36,13 +35,6 @@ namespace Tests {
 		/// <summary>Walks to the captain's point of action, so a click on him talks at once.</summary>
 		static void StandByCaptain() {
 			Play("click -3 2", "wait 2");
-		}
-
-		static void Press(InputControl control) {
-			control.SetPressed(true);
-			Engine.Frame(Player.FrameTime);
-			control.SetPressed(false);
-			Engine.Frame(Player.FrameTime);
 		}
 
 		static StoryItem Custom(int id, string action, string content, Object asset, int next) {
@@ -205,31 +197,21 @@ namespace Tests {
 		public void Gamepad_SwitchesTheSchemeUsesTheNearestAndOpensTheInventory() {
 			NewGame();
 			Assert.Null(game.gamepadInput);
-			var pad = new InputDevice();
-			InputManager.AttachDevice(pad);
-			try {
-				// Held, the stick walks the player; let go, the player stops.
-				pad.LeftStick.SetValue(new Vector2(0, -1));
-				Play("wait 0.5");
-				pad.LeftStick.SetValue(Vector2.zero);
-				Play("wait 0.5");
-				AssertPlayerAt(new Vector2(-6, -1.5f));
-				StandByCaptain();
-				Press(pad.Action2);
-				Assert.Equal(InputScheme.Gamepad, game.inputController.inputScheme);
-				Assert.True(game.inventory.isOpen);
-				Press(pad.Action2);
-				Assert.False(game.inventory.isOpen);
+			// Held, the stick walks the player; let go, the player stops.
+			Play("gamepad attach", "stick 0 -1", "wait 0.5", "stick 0 0", "wait 0.5");
+			AssertPlayerAt(new Vector2(-6, -1.6f));
+			StandByCaptain();
+			Play("pad Action2");
+			Assert.Equal(InputScheme.Gamepad, game.inputController.inputScheme);
+			Assert.True(game.inventory.isOpen);
+			Play("pad Action2");
+			Assert.False(game.inventory.isOpen);
 
-				Press(pad.Action1);
-				Assert.Contains("ContentText \"Ahoy! Who goes there?\"", Shown());
-				Play("wait 0.5");
-				Press(pad.Action1);
-				Assert.Contains("Choice1 \"Nobody.\"", Shown());
-			} finally {
-				InputManager.DetachDevice(pad);
-			}
-			Play("wait 0.1");
+			Play("pad Action1");
+			Assert.Contains("ContentText \"Ahoy! Who goes there?\"", Shown());
+			Play("wait 0.5", "pad Action1");
+			Assert.Contains("Choice1 \"Nobody.\"", Shown());
+			Play("gamepad detach", "wait 0.1");
 			Assert.Null(game.gamepadInput);
 		}
 
