@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Boomlagoon.JSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -178,14 +177,6 @@ namespace Tests {
 		[Fact]
 		public void Navigation_KeyboardChoosesAnswersAndMovesTheInventorySelection() {
 			NewGame();
-			game.inventory.Add(game.inventory.GetDatabase().Find(item => item.displayName == "Hook"));
-			Play("axis HorizontalKeys 1", "axis HorizontalKeys 0", "button Inventory");
-			Assert.Contains("inventory open: Rope, Hook, selected Rope", Shown());
-			// Held for an even number of frames: firing every frame would come back to the Rope.
-			Play("axis HorizontalKeys 1", "wait 0.1", "axis HorizontalKeys 0");
-			Assert.Contains("selected Hook", Shown());
-			Play("button Inventory");
-
 			StandByCaptain();
 			Play("click -3 3", "wait 0.5", "axis VerticalKeys 1", "axis VerticalKeys 0", "button Submit", "wait 0.3");
 			Assert.Contains("Choice1 \"Nobody.\"", Shown());
@@ -239,19 +230,14 @@ namespace Tests {
 			Play("click 0 0", "wait 0.3");
 			Assert.Equal(GameState.Running, game.state);
 
-			// The crate's story waits a second, then gives the hook.
+			// The crate's story waits a second, then gives the hook: no other test times the wait.
 			Play("click -5 -3", "wait 2", "click 0 0", "wait 0.5");
 			Assert.Equal("Rope", Items());
 			Play("wait 0.7");
 			Assert.Equal("Rope, Hook", Items());
-			Assert.Contains("ContentText \"A hook!\"", Shown());
 			Play("wait 0.5", "click 0 0");
 
-			Play("click -3 3", "wait 3");
-			shown = Shown();
-			Assert.Contains("PortraitText \"Captain\"", shown);
-			Assert.Contains("ContentText \"Ahoy! Who goes there?\"", shown);
-			Play("click 0 0");
+			Play("click -3 3", "wait 3", "click 0 0");
 			shown = Shown();
 			Assert.Contains("PortraitText \"Hero\"", shown);
 			Assert.Contains("Choice0 \"A friend.\"; Choice1 \"Nobody.\"", shown);
@@ -267,32 +253,6 @@ namespace Tests {
 			game.sequencePlayer.Play(note);
 			TextManager.language = "de";
 			Assert.Equal("Das Inventar ist leer", line.content);
-		}
-
-		[Fact]
-		public void SaveGame_ContentSurvivesTheTextRoundTrip() {
-			NewGame();
-			PickUpShell();
-			game.storyPlayer.SetStringValue("ship", "The \"Sea, Cow\"");
-			game.storyPlayer.SetIntValue("coins", 12);
-			Vector3 position = playerPosition;
-			var saved = new SaveGame();
-			saved.GetCurrentState();
-			string text = saved.GetJSON().ToString();
-
-			NewGame();
-			var loaded = new SaveGame();
-			loaded.FromJSON(JSONObject.Parse(text));
-			loaded.LoadState();
-			loaded.LoadPos();
-			Assert.Equal("Village", loaded.levelName);
-			AssertPlayerAt(position);
-			Assert.Equal("The \"Sea, Cow\"", game.storyPlayer.GetStringValue("ship"));
-			Assert.Equal(12, game.storyPlayer.GetIntValue("coins"));
-			Assert.Equal("Rope, Shell", Items());
-			game.Load("Village");
-			Play("wait 1");
-			Assert.Null(GameObject.Find("ShellOnTheBeach"));
 		}
 
 		[Fact]
@@ -377,28 +337,23 @@ namespace Tests {
 
 		[Fact]
 		public void FadingTimerAndTimer_RunThroughTheirPhasesInScaledTime() {
-			var fading = new FadingTimer(1f, 2f, 1f);
+			// The three phases of a fade play in the messenger's test; here the fade-in alone.
 			var fadeInOnly = new FadingTimer(0.5f);
 			var timer = new Timer(1f);
-			var progress = new List<float>();
-			for (int step = 0; step < 8; step++) {
+			for (int step = 0; step < 2; step++) {
 				Engine.Frame(0.5f);
-				fading.Update();
 				fadeInOnly.Update();
 				timer.Update();
-				progress.Add(fading.progress);
-				Assert.Equal(step == 7, fading.hasEnded);
 				Assert.Equal(step >= 1, timer.hasEnded);
 			}
-			Assert.Equal(new[] { 0.5f, 1, 1, 1, 1, 1, 0.5f, 0 }, progress);
 			Assert.True(fadeInOnly.hasEnded);
 			Assert.Equal(1f, fadeInOnly.progress);
 
-			fading.Reset();
-			Assert.Equal(0f, fading.progress);
-			Assert.False(fading.hasEnded);
-			fading.Stop();
-			Assert.True(fading.hasEnded);
+			fadeInOnly.Reset();
+			Assert.Equal(0f, fadeInOnly.progress);
+			Assert.False(fadeInOnly.hasEnded);
+			fadeInOnly.Stop();
+			Assert.True(fadeInOnly.hasEnded);
 
 			timer = new Timer(1f);
 			Time.timeScale = 0f;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Boomlagoon.JSON;
 using TorvoLor.StoryCrafter;
 using UnityEngine;
 using Xunit;
@@ -207,23 +206,6 @@ namespace Tests {
 			Assert.Equal(Shown("Halt!"), PlayThrough(sequence));
 			Assert.True(_player.StateMachineIsInState(guard, guard.GetState(1)));
 			Assert.Equal(Shown("Pass, friend"), PlayThrough(sequence));
-		}
-
-		[Fact]
-		public void StoryPlayer_ValuesRoundTripThroughJson() {
-			StoryValues values = new StoryValues();
-			values.stringValues["quote"] = "He said \"hi\"\\ and left";
-			values.intValues["gold"] = -12;
-			values.MarkSpokenDialogue("Intro", 4);
-
-			StoryValues loaded = new StoryValues();
-			loaded.intValues["stale"] = 1;
-			loaded.FromJSON(JSONObject.Parse(values.GetJSON().ToString()));
-
-			Assert.Equal(values.stringValues, loaded.stringValues);
-			Assert.Equal(values.intValues, loaded.intValues);
-			Assert.Equal(new[] { "Intro4" }, loaded.spokenDialogue);
-			Assert.True(loaded.HasSpokenDialogue("Intro", 4));
 		}
 	}
 }

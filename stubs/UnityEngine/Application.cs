@@ -7,18 +7,14 @@ using System.Text;
 
 namespace UnityEngine {
 	public enum RuntimePlatform {
-		WindowsPlayer,
-		OSXPlayer,
 		LinuxPlayer,
 		Android,
 		IPhonePlayer,
-		WebGLPlayer,
-		WindowsEditor
+		WebGLPlayer
 	}
 
 	public enum LogType {
 		Error,
-		Assert,
 		Warning,
 		Log,
 		Exception
@@ -26,7 +22,6 @@ namespace UnityEngine {
 
 	public enum CursorLockMode {
 		None,
-		Locked,
 		Confined
 	}
 
@@ -234,11 +229,7 @@ namespace UnityEngine {
 		}
 
 		public static string GetString(string key) {
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue) {
-			return Values.TryGetValue(key, out string value) ? value : defaultValue;
+			return Values.TryGetValue(key, out string value) ? value : "";
 		}
 
 		public static void SetString(string key, string value) {

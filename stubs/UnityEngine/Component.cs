@@ -188,7 +188,7 @@ namespace UnityEngine {
 		}
 
 		/// <summary>The child with that name; "a/b" walks down through child a.</summary>
-		public Transform Find(string name) {
+		public Transform FindChild(string name) {
 			Transform current = this;
 			foreach (string part in name.Split('/')) {
 				Transform next = null;
@@ -204,10 +204,6 @@ namespace UnityEngine {
 				current = next;
 			}
 			return current;
-		}
-
-		public Transform FindChild(string name) {
-			return Find(name);
 		}
 
 		public void SetAsLastSibling() {

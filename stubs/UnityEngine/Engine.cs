@@ -165,11 +165,10 @@ namespace UnityEngine {
 			FireTrigger(target, EventTriggerType.PointerEnter);
 		}
 
-		/// <summary>Points at a UI element and clicks it: PointerDown, PointerUp and PointerClick.</summary>
+		/// <summary>Points at a UI element and clicks it: PointerDown and PointerClick.</summary>
 		public static void ClickUI(GameObject target) {
 			PointAtUI(target);
 			FireTrigger(target, EventTriggerType.PointerDown);
-			FireTrigger(target, EventTriggerType.PointerUp);
 			FireTrigger(target, EventTriggerType.PointerClick);
 		}
 		#endregion
@@ -188,7 +187,7 @@ namespace UnityEngine {
 				return;
 			}
 			var data = new BaseEventData(EventSystem.current);
-			foreach (EventTrigger.Entry entry in trigger.triggers.ToArray()) {
+			foreach (EventTrigger.Entry entry in trigger.delegates.ToArray()) {
 				if (entry.eventID == type && entry.callback != null) {
 					entry.callback.Invoke(data);
 				}

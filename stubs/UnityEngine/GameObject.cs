@@ -213,7 +213,7 @@ namespace UnityEngine {
 						if (slash < 0) {
 							return go;
 						}
-						Transform child = go.transform.Find(path.Substring(slash + 1));
+						Transform child = go.transform.FindChild(path.Substring(slash + 1));
 						if (!(child is null) && child.gameObject.activeInHierarchy) {
 							return child.gameObject;
 						}

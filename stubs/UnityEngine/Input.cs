@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine {
 	public enum KeyCode {
 		Escape = 27,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+		F11 = 292, F12
 	}
 
 	/// <summary>

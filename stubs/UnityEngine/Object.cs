@@ -136,11 +136,7 @@ namespace UnityEngine {
 	/// <summary>An asset object holding data; CreateInstance sends it Awake and OnEnable.</summary>
 	public class ScriptableObject : Object {
 		public static T CreateInstance<T>() where T : ScriptableObject {
-			return (T)CreateInstance(typeof(T));
-		}
-
-		public static ScriptableObject CreateInstance(Type type) {
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			var so = (T)Activator.CreateInstance(typeof(T), true);
 			Engine.RegisterScriptableObject(so);
 			return so;
 		}

@@ -18,7 +18,7 @@ namespace UnityEngine {
 		public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask) {
 			var result = new List<Collider2D>();
 			foreach (Collider2D c in Live(layerMask)) {
-				if (c.OverlapPoint(point)) {
+				if (c.Touches(point, Vector2.zero, -1f)) {
 					result.Add(c);
 				}
 			}
@@ -128,10 +128,6 @@ namespace UnityEngine {
 				Vector2 half = HalfSize;
 				return new Bounds(new Vector3(Center.x, Center.y, transform.position.z), new Vector3(half.x * 2f, half.y * 2f, 0f));
 			}
-		}
-
-		public bool OverlapPoint(Vector2 point) {
-			return Touches(point, Vector2.zero, -1f);
 		}
 
 		internal bool Overlaps(Collider2D other) {

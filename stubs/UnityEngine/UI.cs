@@ -26,7 +26,6 @@ namespace UnityEngine.EventSystems {
 		PointerEnter = 0,
 		PointerExit = 1,
 		PointerDown = 2,
-		PointerUp = 3,
 		PointerClick = 4
 	}
 
@@ -59,10 +58,6 @@ namespace UnityEngine.EventSystems {
 	public class EventTrigger : MonoBehaviour {
 		[SerializeField]
 		List<Entry> m_Delegates = new List<Entry>();
-
-		public List<Entry> triggers {
-			get { return m_Delegates; }
-		}
 
 		public List<Entry> delegates {
 			get { return m_Delegates; }

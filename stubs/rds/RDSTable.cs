@@ -30,9 +30,6 @@ namespace rds {
 
 		public IEnumerable<IRDSObject> rdsContents { get { return _contents; } }
 
-		public RDSTable() : this(null, 1, 1, false, false, true) {
-		}
-
 		public RDSTable(IEnumerable<IRDSObject> contents, int count, double probability, bool unique, bool always, bool enabled) {
 			rdsCount = count;
 			rdsProbability = probability;

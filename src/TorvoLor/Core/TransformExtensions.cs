@@ -33,25 +33,13 @@ namespace TorvoLor.Core {
 		}
 
 		/// <summary>
-		/// A copy of the prefab under parent, keeping its local placement unless localPosition or
-		/// localScale are given, renamed when name is given. Without a prefab it is an empty object,
-		/// so callers looking for components in it find none.
+		/// A copy of the prefab under parent, keeping its local placement. Without a prefab it is an
+		/// empty object, so callers looking for components in it find none. The only caller passes
+		/// null for localPosition, localScale and name.
 		/// </summary>
 		public static GameObject InstantiateGameObject(this Transform parent, GameObject prefab, Vector3? localPosition, Vector3? localScale, string name) {
-			GameObject instance = prefab != null ? Object.Instantiate(prefab) : new GameObject(name ?? "GameObject");
+			GameObject instance = prefab != null ? Object.Instantiate(prefab) : new GameObject("GameObject");
 			instance.transform.SetParent(parent, false);
-
-			if (localPosition.HasValue) {
-				instance.transform.localPosition = localPosition.Value;
-			}
-
-			if (localScale.HasValue) {
-				instance.transform.localScale = localScale.Value;
-			}
-
-			if (name != null) {
-				instance.name = name;
-			}
 
 			return instance;
 		}

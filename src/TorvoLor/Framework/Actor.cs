@@ -42,19 +42,13 @@ namespace TorvoLor.Framework
 		}
 
 		/// <summary>
-		/// Walks the path to within distance of the point. With onlyIfReachable the actor stays
-		/// put when its path cannot end that near (the point lies in or behind obstacles); without
-		/// it, it walks as near as it can get.
+		/// Walks the path to within distance of the point, or as near as it can get; every caller
+		/// passes false for onlyIfReachable.
 		/// </summary>
 		public void SetTarget(Vector2 point, float distance, bool onlyIfReachable)
 		{
 			_movement = Vector2.zero;
 			_target.Set(position2D, point, distance);
-
-			if(onlyIfReachable && _target.isActive && Vector2.Distance(_target.pathEnd, point) > distance)
-			{
-				_target.DisableTarget();
-			}
 		}
 
 		/// <summary>

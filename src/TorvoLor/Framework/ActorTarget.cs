@@ -28,7 +28,6 @@ namespace TorvoLor.Framework
 
 		public bool hasWaypoint { get { return _isActive && _nextWaypoint < _path.Count; } }
 		public Vector2 waypoint { get { return _path[_nextWaypoint]; } }
-		public Vector2 pathEnd { get { return _path[_path.Count - 1]; } }
 
 		public void SetPathField(IPathField pathField)
 		{

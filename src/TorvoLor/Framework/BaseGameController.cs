@@ -84,15 +84,13 @@ namespace TorvoLor.Framework {
 		}
 
 		/// <summary>
-		/// Runs once a loaded level has started, before the state goes back to Running.
+		/// Runs once a loaded level has started, before the state goes back to Running. The game's
+		/// controller overrides it, and Pause, without calling the base.
 		/// </summary>
 		protected virtual void LoadLevelData() {
-			levelGrid = FindObjectOfType<LevelGrid>();
 		}
 
 		public virtual void Pause() {
-			state = GameState.Paused;
-			Time.timeScale = 0f;
 		}
 
 		/// <summary>

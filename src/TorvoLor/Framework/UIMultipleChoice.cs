@@ -62,7 +62,7 @@ namespace TorvoLor.Framework
 			click.eventID = EventTriggerType.PointerClick;
 			click.callback = new EventTrigger.TriggerEvent();
 			click.callback.AddListener(data => Choose(index));
-			trigger.triggers.Add(click);
+			trigger.delegates.Add(click);
 		}
 
 		void Choose(int index)

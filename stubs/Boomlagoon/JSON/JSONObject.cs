@@ -25,12 +25,12 @@ namespace Boomlagoon.JSON
 		}
 
 		/// <summary>
-		/// Null when the key is missing.
+		/// What the key holds; null when the key is missing.
 		/// </summary>
-		public JSONValue GetValue(string key)
+		private object Data(string key)
 		{
 			JSONValue value;
-			return _values.TryGetValue(key, out value) ? value : null;
+			return _values.TryGetValue(key, out value) ? value.data : null;
 		}
 
 		/// <summary>
@@ -38,26 +38,23 @@ namespace Boomlagoon.JSON
 		/// </summary>
 		public JSONObject GetObject(string key)
 		{
-			JSONValue value = GetValue(key);
-			return value != null && value.Type == JSONValueType.Object ? value.Obj : null;
+			return Data(key) as JSONObject;
 		}
 
 		public JSONArray GetArray(string key)
 		{
-			JSONValue value = GetValue(key);
-			return value != null && value.Type == JSONValueType.Array ? value.Array : null;
+			return Data(key) as JSONArray;
 		}
 
 		public string GetString(string key)
 		{
-			JSONValue value = GetValue(key);
-			return value != null && value.Type == JSONValueType.String ? value.Str : null;
+			return Data(key) as string;
 		}
 
 		public double GetNumber(string key)
 		{
-			JSONValue value = GetValue(key);
-			return value != null && value.Type == JSONValueType.Number ? value.Number : double.NaN;
+			object data = Data(key);
+			return data is double number ? number : double.NaN;
 		}
 
 		public IEnumerator<KeyValuePair<string, JSONValue>> GetEnumerator()
@@ -87,7 +84,7 @@ namespace Boomlagoon.JSON
 			try {
 				JSONValue value = ReadValue(text, ref position);
 				SkipSpace(text, ref position);
-				return value.Type == JSONValueType.Object && position == text.Length ? value.Obj : null;
+				return position == text.Length ? value.data as JSONObject : null;
 			}
 			catch (FormatException) {
 				return null;

@@ -5,45 +5,41 @@ using System.Text;
 namespace Boomlagoon.JSON
 {
 	/// <summary>
-	/// A string, number, boolean, object, array or null. A null string or object reads as Null.
+	/// A string, number, boolean, object, array or null. A null string or object is a JSON null.
 	/// </summary>
 	public class JSONValue
 	{
-		public JSONValueType Type { get; private set; }
-		public string Str { get; private set; }
-		public double Number { get; private set; }
-		public bool Boolean { get; private set; }
-		public JSONObject Obj { get; private set; }
-		public JSONArray Array { get; private set; }
+		/// <summary>
+		/// The string, double, bool, JSONObject or JSONArray held; null for a JSON null.
+		/// </summary>
+		internal readonly object data;
+
+		public string Str { get { return data as string; } }
+		public double Number { get { return data is double number ? number : 0; } }
 
 		public JSONValue(string value)
 		{
-			Type = value == null ? JSONValueType.Null : JSONValueType.String;
-			Str = value;
+			data = value;
 		}
 
 		public JSONValue(double value)
 		{
-			Type = JSONValueType.Number;
-			Number = value;
+			data = value;
 		}
 
 		public JSONValue(bool value)
 		{
-			Type = JSONValueType.Boolean;
-			Boolean = value;
+			data = value;
 		}
 
 		public JSONValue(JSONObject value)
 		{
-			Type = value == null ? JSONValueType.Null : JSONValueType.Object;
-			Obj = value;
+			data = value;
 		}
 
 		public JSONValue(JSONArray value)
 		{
-			Type = value == null ? JSONValueType.Null : JSONValueType.Array;
-			Array = value;
+			data = value;
 		}
 
 		public static implicit operator JSONValue(string value) { return new JSONValue(value); }
@@ -56,13 +52,12 @@ namespace Boomlagoon.JSON
 		/// </summary>
 		public override string ToString()
 		{
-			switch (Type) {
-				case JSONValueType.String: return Quote(Str);
-				case JSONValueType.Number: return Number.ToString("R", CultureInfo.InvariantCulture);
-				case JSONValueType.Boolean: return Boolean ? "true" : "false";
-				case JSONValueType.Object: return Obj.ToString();
-				case JSONValueType.Array: return Array.ToString();
-				default: return "null";
+			switch (data) {
+				case string text: return Quote(text);
+				case double number: return number.ToString("R", CultureInfo.InvariantCulture);
+				case bool boolean: return boolean ? "true" : "false";
+				case null: return "null";
+				default: return data.ToString();
 			}
 		}
 
