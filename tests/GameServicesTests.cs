@@ -182,6 +182,10 @@ namespace Tests {
 			Assert.Contains("Choice1 \"Nobody.\"", Shown());
 			Play("axis VerticalKeys -1", "wait 0.1", "axis VerticalKeys 0", "button Submit");
 			Assert.Contains("ContentText \"Then off with you!\"", Shown());
+			// An item used from the inventory shuts it, and the arrow keys no longer step it.
+			game.inventory.Add(game.inventory.GetDatabase().Find(item => item.name == "Shell"));
+			Play("wait 0.5", "button Submit", "wait 0.5", "button Inventory", "button Use", "wait 0.5", "button Submit", "wait 0.5", "axis HorizontalKeys 1", "axis HorizontalKeys 0");
+			Assert.Contains("inventory shut: Rope, Shell, selected Rope", Shown());
 		}
 
 		[Fact]

@@ -433,10 +433,12 @@ namespace TorvoLor.Adventure
 
 				if (usableWithItem != null)
 				{
-					// The inventory is toggled after the item is used on the scene object.
+					// The inventory shuts before the item is used: the use starts a dialogue, and
+					// Toggle does nothing once the game is no longer running.
 					AdventureItem itemUsedOnScene = _inventory.selectedItem;
-					usableWithItem.UseWithItem(itemUsedOnScene);
+					AdventureGame.Instance.baseNavigationInput.Remove(_inventory);
 					_inventory.Toggle();
+					usableWithItem.UseWithItem(itemUsedOnScene);
 				}
 			}
 		}
