@@ -198,8 +198,8 @@ namespace Example {
 		}
 
 		/// <summary>
-		/// The player's view: level, game state, player, inventory, enabled UI texts (GUIText too)
-		/// and images, and the engine's log since the last look.
+		/// The player's view: level, game state, player, inventory, enabled UI texts with their font
+		/// size (GUIText too) and images, and the engine's log since the last look.
 		/// </summary>
 		public static string Describe() {
 			var lines = new List<string>();
@@ -212,7 +212,7 @@ namespace Example {
 			lines.Add("inventory " + (inventory.isOpen ? "open" : "shut") + ": " + string.Join(", ", inventory.GetItemList().Select(item => item.displayName)) + selected);
 			var texts = UnityEngine.Object.FindObjectsOfType<Text>()
 				.Where(text => text.enabled && text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text) && text.color.a > 0)
-				.Select(text => text.name + " \"" + text.text + "\"");
+				.Select(text => text.name + " \"" + text.text + "\" " + text.fontSize);
 			var guiTexts = UnityEngine.Object.FindObjectsOfType<GUIText>()
 				.Where(text => text.enabled && text.gameObject.activeInHierarchy && !string.IsNullOrEmpty(text.text))
 				.Select(text => text.name + " \"" + text.text + "\"");

@@ -181,7 +181,12 @@ namespace Tests {
 			Play("click -3 3", "wait 0.5", "axis VerticalKeys 1", "axis VerticalKeys 0", "button Submit", "wait 0.3");
 			Assert.Contains("Choice1 \"Nobody.\"", Shown());
 			Play("axis VerticalKeys -1", "wait 0.1", "axis VerticalKeys 0", "button Submit");
-			Assert.Contains("ContentText \"Then off with you!\"", Shown());
+			Assert.Contains("ContentText \"Then off with you!\" 14", Shown());
+			// F11 toggles the big font of the shown texts.
+			Play("key F11");
+			Assert.Contains("ContentText \"Then off with you!\" 24", Shown());
+			Play("key F11");
+			Assert.Contains("ContentText \"Then off with you!\" 14", Shown());
 			// An item used from the inventory shuts it, and the arrow keys no longer step it.
 			game.inventory.Add(game.inventory.GetDatabase().Find(item => item.name == "Shell"));
 			Play("wait 0.5", "button Submit", "wait 0.5", "button Inventory", "button Use", "wait 0.5", "button Submit", "wait 0.5", "axis HorizontalKeys 1", "axis HorizontalKeys 0");
@@ -244,7 +249,7 @@ namespace Tests {
 			Play("click -3 3", "wait 3", "click 0 0");
 			shown = Shown();
 			Assert.Contains("PortraitText \"Hero\"", shown);
-			Assert.Contains("Choice0 \"A friend.\"; Choice1 \"Nobody.\"", shown);
+			Assert.Contains("Choice0 \"A friend.\" 14; Choice1 \"Nobody.\"", shown);
 		}
 
 		[Fact]

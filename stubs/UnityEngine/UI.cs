@@ -86,5 +86,6 @@ namespace UnityEngine.UI {
 
 	public class Text : Graphic {
 		public string text;
+		public int fontSize = 14;
 	}
 }

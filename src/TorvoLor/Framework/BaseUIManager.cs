@@ -11,6 +11,12 @@ namespace TorvoLor.Framework {
 		public static BaseUIManager Instance = null;
 		public static bool useBigFont = false;
 
+		/// <summary>
+		/// The size of the game UI's texts, and the one they take while useBigFont is set.
+		/// </summary>
+		public int fontSize = 14;
+		public int bigFontSize = 24;
+
 		public SceneFader sceneFader;
 		/// <summary>
 		/// Shows the full-screen images of ShowImage.
@@ -31,6 +37,15 @@ namespace TorvoLor.Framework {
 			Instance = this;
 			DontDestroyOnLoad(gameObject);
 			return true;
+		}
+
+		/// <summary>
+		/// Every shown text below the manager follows the font setting, those shown later too.
+		/// </summary>
+		private void LateUpdate() {
+			foreach (Text text in GetComponentsInChildren<Text>()) {
+				text.fontSize = useBigFont ? bigFontSize : fontSize;
+			}
 		}
 
 		public virtual void SetInputScheme(InputScheme inputScheme) {
