@@ -237,6 +237,9 @@ namespace Tests {
 			Assert.False(Crosses(game.levelGrid, from, to, area));
 			gate.DisableObstacle();
 			Assert.True(Crosses(game.levelGrid, from, to, area));
+			// Switched on while its collider is off, it blocks the area again.
+			gate.EnableObstacle();
+			Assert.False(Crosses(game.levelGrid, from, to, area));
 		}
 
 		[Fact]
@@ -346,6 +349,29 @@ namespace Tests {
 			Play("wait 2");
 			Assert.InRange(Vector2.Distance(player, new Vector2(-5, -3)), 0f, 0.01f);
 			Assert.Contains("Here I am.", Shown());
+		}
+
+		[Fact]
+		public void DestroyAction_FadesAnAnimatedActorOutAfterItFadedIn() {
+			NewGame();
+			AdventureAnimationController sailor = null;
+			Engine.Build(() => {
+				var root = new GameObject("Sailor");
+				var display = new GameObject("SailorDisplay");
+				display.transform.SetParent(root.transform);
+				display.AddComponent<SpriteRenderer>();
+				root.AddComponent<Actor>().displayObject = display;
+				sailor = root.AddComponent<AdventureAnimationController>();
+			});
+			Material material = Find("SailorDisplay").GetComponent<SpriteRenderer>().material;
+			sailor.FadeIn();
+			Play("wait 1.2");
+			Assert.Equal(1f, material.color.a);
+			game.sequencePlayer.Play(Story(Custom("DestroyAction", "Sailor", "", null)));
+			Play("wait 0.7");
+			Assert.InRange(material.color.a, 0.1f, 0.9f);
+			Play("wait 1.5");
+			Assert.Null(Find("Sailor"));
 		}
 
 		[Fact]

@@ -143,6 +143,11 @@ namespace Tests {
 				Assert.Equal(PlayerPrefs.GetString("savegame" + slot), game.saveGameManager.saveGames[slot]);
 				Assert.True(File.Exists(Path.Combine(folder, "savegame" + slot + ".json")));
 			}
+			// An item the game no longer has is left out of the loaded inventory.
+			string save = Path.Combine(folder, "savegame1.json");
+			File.WriteAllText(save, File.ReadAllText(save).Replace("\"Shell\"]", "\"Anchor\",\"Shell\"]"));
+			Play("call Load 1", "wait 1");
+			Assert.Equal("Rope, Shell", Items());
 			Play("call DeleteAllSaveGames");
 			Assert.Empty(Directory.GetFiles(folder, "*.json"));
 			Assert.False(PlayerPrefs.HasKey("savegame0") || PlayerPrefs.HasKey("savegame1") || PlayerPrefs.HasKey("savegame2"));
@@ -211,6 +216,17 @@ namespace Tests {
 			Assert.Contains("ContentText \"Ahoy! Who goes there?\"", Shown());
 			Play("wait 0.5", "pad Action1");
 			Assert.Contains("Choice1 \"Nobody.\"", Shown());
+			// A later menu with fewer answers starts with none picked.
+			Sequence menus = ScriptableObject.CreateInstance<Sequence>();
+			menus.items.Add(new StoryItem { id = 0, type = StoryItem.StoryItemType.Start, next = 1 });
+			menus.items.Add(new StoryItem { id = 1, type = StoryItem.StoryItemType.Multi, connections = new[] { 2, 3, 4 } });
+			menus.items.Add(new StoryItem { id = 5, type = StoryItem.StoryItemType.Multi, connections = new[] { 2, 3 } });
+			for (int id = 2; id <= 4; id++) {
+				menus.items.Add(new StoryItem { id = id, type = StoryItem.StoryItemType.Text, content = "Answer " + id, next = 5 });
+			}
+			game.sequencePlayer.Play(menus);
+			Play("wait 0.5", "pad DPadDown", "pad DPadDown", "pad DPadDown", "pad Action1", "wait 0.3", "pad Action1");
+			Assert.Contains("Choice1 \"Answer 3\"", Shown());
 			Play("gamepad detach", "wait 0.1");
 			Assert.Null(game.gamepadInput);
 		}

@@ -162,6 +162,10 @@ namespace Tests {
 				Assert.True(shown == Shown(_player.IsTrue("a") ? "A" : "B"), shown);
 				Assert.NotEqual(_player.IsTrue("a"), _player.IsTrue("b"));
 			}
+
+			// Branches that all end before a text leave nothing to pick: the story ends.
+			Sequence nowhere = Seq("Nowhere", Item(0, Kind.Start, 1), Item(1, Kind.Random, -1, "", 2), Item(2, Kind.Set));
+			Assert.Equal("StartedNewSequence,EndedSequence", PlayThrough(nowhere));
 		}
 
 		[Fact]

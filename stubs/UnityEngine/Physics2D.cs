@@ -106,7 +106,10 @@ namespace UnityEngine {
 		}
 	}
 
-	/// <summary>A 2D shape on a game object; its bounds follow the transform position and lossy scale.</summary>
+	/// <summary>
+	/// A 2D shape on a game object; its bounds follow the transform position and lossy scale, and are
+	/// empty while it is disabled, as the engine's are.
+	/// </summary>
 	public abstract class Collider2D : Behaviour {
 		public bool isTrigger;
 
@@ -125,6 +128,9 @@ namespace UnityEngine {
 
 		public Bounds bounds {
 			get {
+				if (!enabled) {
+					return new Bounds(Vector3.zero, Vector3.zero);
+				}
 				Vector2 half = HalfSize;
 				return new Bounds(new Vector3(Center.x, Center.y, transform.position.z), new Vector3(half.x * 2f, half.y * 2f, 0f));
 			}

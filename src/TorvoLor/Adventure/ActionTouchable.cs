@@ -83,6 +83,7 @@ namespace TorvoLor.Adventure
 			if(adventureGameObjectFocus == null)
 			{
 				Debug.LogWarning("Tried to create focus for Usable but no prefab declared in GameController and returned in GetPrefab()");
+				return;
 			}
 
 			GameObject display = parent.InstantiateGameObject(adventureGameObjectFocus, null, null, null);

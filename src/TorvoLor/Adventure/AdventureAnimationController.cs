@@ -66,6 +66,7 @@ namespace TorvoLor.Adventure
 					if(_fadeOutTimer.hasEnded)
 					{
 						SetMaterialColor(new Color(1f, 1f, 1f, 0f));
+						_fadeOutTimer = null;
 					}
 				}
 
@@ -78,6 +79,7 @@ namespace TorvoLor.Adventure
 					if(_fadeInTimer.hasEnded)
 					{
 						SetMaterialColor(new Color(1f, 1f, 1f, 1f));
+						_fadeInTimer = null;
 					}
 				}
 			}

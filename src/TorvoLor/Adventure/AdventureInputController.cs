@@ -99,6 +99,7 @@ namespace TorvoLor.Adventure
 					{
 						return true;
 					}
+					return false;
 				}
 				
 				if (Input.anyKeyDown || (BaseGameController.Instance.gamepadInput != null && BaseGameController.Instance.gamepadInput.action1WasPressed))

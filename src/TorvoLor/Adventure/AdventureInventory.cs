@@ -663,7 +663,7 @@ namespace TorvoLor.Adventure
 			
 		/// <summary>
 		/// Names are looked up in the whole database rather than in held items; a name with no
-		/// matching asset adds null. The display is not refreshed after the new items are added.
+		/// matching asset is left out. The display is not refreshed after the new items are added.
 		/// </summary>
 		public void FromJSON(JSONObject inventoryData)
 		{
@@ -675,7 +675,10 @@ namespace TorvoLor.Adventure
 			for(int i = 0; i < items.Length; i++)
 			{
 				AdventureItem item = GetItemFromDatabase(items[i].Str);
-				_items.Add(item);
+				if(item != null)
+				{
+					_items.Add(item);
+				}
 			}
 
 			OnChanged();

@@ -35,9 +35,10 @@ namespace TorvoLor.Adventure
 		
 		public void EnableObstacle()
 		{
-			Bounds bounds = collider2d.bounds;
-
+			// A disabled collider has empty bounds, so they are read once it is enabled.
 			collider2d.enabled = true;			
+
+			Bounds bounds = collider2d.bounds;
 
 			BaseGameController.Instance.levelGrid.UpdateField(bounds);
 		}

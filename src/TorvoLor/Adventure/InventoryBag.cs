@@ -72,8 +72,8 @@ namespace TorvoLor.Adventure
 			UpdateImage();
 
 			// At most one queued action starts per frame, and only once the previous one has
-			// returned to idle.
-			if(_showActions.Count > 0 && _animatorIsIdle)
+			// returned to idle; without an item-change animator none is shown.
+			if(_itemChangeAnimator != null && _showActions.Count > 0 && _animatorIsIdle)
 			{
 				ShowAction(_showActions.Dequeue());
 			}

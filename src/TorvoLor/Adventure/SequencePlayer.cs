@@ -219,10 +219,11 @@ namespace TorvoLor.Adventure {
 				// Show choice with the main speaker
 				Speaker speaker = AdventureGame.Instance.mainSpeaker;
 				choices = AdventureGame.Instance.storyPlayer.GetChoices();
+				_selected = -1;
 				if (BaseGameController.Instance.inputController != null && 
 					BaseGameController.Instance.inputController.inputScheme == InputScheme.Keyboard) {
-					// Keyboard users get the first choice preselected; with other schemes -1 stays
-					// until a selection is made.
+					// Keyboard users get the first choice preselected; with other schemes each menu
+					// starts at -1 until a selection is made.
 					_selected = 0;
 				}
 				_display.ShowMultipleChoice(speaker, choices);

@@ -408,6 +408,10 @@ namespace TorvoLor.StoryCrafter
 
 			if (item.type == StoryItem.StoryItemType.Random) {
 				List<StoryChoice> choices = GetChoices(item);
+				// Without a branch that reaches a content item the chain ends.
+				if (choices.Count == 0) {
+					return null;
+				}
 				// No menu will run these, so the picked branch's collected items execute here.
 				StoryChoice choice = choices.PickRandom();
 				ExecuteItems(choice.executionList);

@@ -21,20 +21,20 @@ namespace TorvoLor.StoryCrafter
 		public Dictionary<string, int> intValues = new Dictionary<string, int>();
 
 		/// <summary>
-		/// Each entry is the sequence name followed by the node id, so "Intro" and 4 give "Intro4".
+		/// Each entry is the sequence name and the node id, so "Intro" and 4 give "Intro_4".
 		/// </summary>
 		public List<string> spokenDialogue = new List<string>();
 
 		public bool HasSpokenDialogue(string dialogueName, int node)
 		{
-			return spokenDialogue.Contains(dialogueName + node);
+			return spokenDialogue.Contains(dialogueName + "_" + node);
 		}
 
 		public void MarkSpokenDialogue(string dialogueName, int node)
 		{
 			// Marking through this method never adds a duplicate.
 			if (!HasSpokenDialogue(dialogueName, node)) {
-				spokenDialogue.Add(dialogueName + node);
+				spokenDialogue.Add(dialogueName + "_" + node);
 			}
 		}
 
