@@ -125,7 +125,7 @@ namespace TorvoLor.Adventure {
 
 			Instance = this;
 
-			storyPlayer = ScriptableObject.CreateInstance<StoryPlayer>() as StoryPlayer;
+			storyPlayer = ScriptableObject.CreateInstance<StoryPlayer>();
 			uiManager = FindObjectOfType<AdventureUIManager>();
 			inventory = GetComponent<AdventureInventory>();
 			inputController = GetComponent<AdventureInputController>();

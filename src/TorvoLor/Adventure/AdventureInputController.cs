@@ -541,7 +541,7 @@ namespace TorvoLor.Adventure
 		private void SetMovementToTarget()
 		{
 			// Get the position where the input mouse is positioned
-			Vector2 targetPos = (Vector2)Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			Vector2 targetPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
 			SetMovementToTarget(targetPos);
 		}
 

@@ -113,7 +113,7 @@ namespace TorvoLor.Adventure
 			return true;
 		}
 		
-		void StartDialogue(TorvoLor.StoryCrafter.Sequence sequence)
+		void StartDialogue(Sequence sequence)
 		{
 			AdventureGame.Instance.sequencePlayer.Play(sequence);
 		}
