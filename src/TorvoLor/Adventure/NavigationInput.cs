@@ -95,7 +95,7 @@ namespace TorvoLor.Adventure
 			{
 				SetHorizontalInput(HorizontalDirection.Right);
 			}
-			else if (hInput < -0.3f)
+			else if (hInput < -errorMargin)
 			{
 				SetHorizontalInput(HorizontalDirection.Left);
 			}
@@ -109,7 +109,7 @@ namespace TorvoLor.Adventure
 			{
 				SetVerticalInput(VerticalDirection.Up);
 			}
-			else if (vInput < -0.3f)
+			else if (vInput < -errorMargin)
 			{
 				SetVerticalInput(VerticalDirection.Down);
 			}
