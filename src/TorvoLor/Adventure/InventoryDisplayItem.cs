@@ -200,7 +200,7 @@ namespace TorvoLor.Adventure
 			UpdateDisplayState();
 		}
 
-		void Drag(BaseEventData arg0)
+		void Drag(BaseEventData args)
 		{
 			StartDragging();
 		}

@@ -175,17 +175,17 @@ namespace TorvoLor.StoryCrafter
 				return storyItem.content;
 			}
 
-			string temp = storyItem.content;
+			string content = storyItem.content;
 			// Strings are replaced before ints, so a key present in both shows its string value.
 			// Example: "##gold## coins" with the int gold=5 gives "5 coins". Unknown keys stay as
 			// written.
 			foreach (KeyValuePair<string, string> pair in values.stringValues) {
-				temp = temp.Replace("##" + pair.Key + "##", pair.Value);
+				content = content.Replace("##" + pair.Key + "##", pair.Value);
 			}
 			foreach (KeyValuePair<string, int > pair in values.intValues) {
-				temp = temp.Replace("##" + pair.Key + "##", pair.Value.ToString());
+				content = content.Replace("##" + pair.Key + "##", pair.Value.ToString());
 			}
-			return temp;
+			return content;
 		}
 
 		/// <summary>
@@ -219,9 +219,9 @@ namespace TorvoLor.StoryCrafter
 		{
 			// With no caller left there is nothing to resume, so play ends.
 			if (_states.Count > 0) {
-				SequenceState temp = _states.Pop();
-				_sequence = temp.sequence;
-				_currentItem = temp.current;
+				SequenceState savedState = _states.Pop();
+				_sequence = savedState.sequence;
+				_currentItem = savedState.current;
 			} else {
 				Stop();
 			}
@@ -229,10 +229,10 @@ namespace TorvoLor.StoryCrafter
 
 		private void SaveCurrentState()
 		{
-			SequenceState temp = new SequenceState();
-			temp.sequence = _sequence;
-			temp.current = _currentItem;
-			_states.Push(temp);
+			SequenceState savedState = new SequenceState();
+			savedState.sequence = _sequence;
+			savedState.current = _currentItem;
+			_states.Push(savedState);
 		}
 
 		/// <summary>
@@ -330,12 +330,12 @@ namespace TorvoLor.StoryCrafter
 						}
 						break;
 					} else {
-						StoryItem temp = _currentItem;
+						StoryItem item = _currentItem;
 						// The successor is resolved before the item runs. Branch checks therefore
 						// see values from before its effects, and a subsequence started by this
 						// item saves the successor as its return point.
 						_currentItem = GetNextItem(_currentItem);
-						ExecuteItem(temp);
+						ExecuteItem(item);
 					}
 				} else if (_states.Count == 0) {
 					// The top-level sequence has ended.

@@ -82,9 +82,9 @@ namespace TorvoLor.StoryCrafter
                 intValues[pair.Key] = (int)pair.Value.Number;
 			}
 
-            JSONArray spokenDialogue = values.GetArray("spoken");
-            for (int i = 0; i < spokenDialogue.Length; i++) {
-                this.spokenDialogue.Add(spokenDialogue[i].Str);
+            JSONArray spokenDialog = values.GetArray("spoken");
+            for (int i = 0; i < spokenDialog.Length; i++) {
+                spokenDialogue.Add(spokenDialog[i].Str);
 			}
 		}
 
