@@ -197,7 +197,7 @@ namespace TorvoLor.Adventure
 		
 		void ApplyFadeOut()
 		{
-			Color color = new Color(1f, 1f, 1f, _fadeOutTimer.progress);;
+			Color color = new Color(1f, 1f, 1f, _fadeOutTimer.progress);
 			SetMaterialColor(color);
 		}
 		

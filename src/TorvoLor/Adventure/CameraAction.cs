@@ -24,7 +24,7 @@ namespace TorvoLor.Adventure {
 		}
 		
 		public void Execute (StoryPlayer player, StoryItem storyItem) {
-			var type = TypeFromString(storyItem.key)	;
+			var type = TypeFromString(storyItem.key);
 			switch (type)
 			{
 				case CameraActionType.Player:
