@@ -9,7 +9,7 @@ using Kind = TorvoLor.StoryCrafter.StoryItem.StoryItemType;
 
 namespace Tests {
 	/// <summary>
-	/// Issue 5: walking, using, talking, picking up, the inventory and travel, played from the game's
+	/// Walking, using, talking, picking up, the inventory and travel, played from the game's
 	/// start; then the path, focus, use and item rules they rest on.
 	/// </summary>
 	public class ActorsTests : GameTest {

@@ -12,7 +12,7 @@ using TorvoLor.StoryCrafter;
 
 namespace Tests {
 	/// <summary>
-	/// The game services (issue 4) as the player meets them in the example's game.
+	/// The game services as the player meets them in the example's game.
 	/// </summary>
 	public class GameServicesTests : GameTest {
 		static Vector3 playerPosition {

@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests {
 	/// <summary>
-	/// The drawing rules of the RDS table (stubs/rds), through the first commit's interfaces.
+	/// The drawing rules of the RDS table (stubs/rds), through the interfaces in src/rds.
 	/// </summary>
 	public class RdsTableTests {
 		/// <summary>A plain entry holding a value.</summary>
