@@ -79,14 +79,14 @@ namespace TorvoLor.Adventure
 			// exists.
 			Transform parent = sceneItems[0].transform;
 			
-			GameObject adventureGameObjectFocus = BaseGameController.Instance.GetPrefab(typeof(FadeInFadeOutSprites)) as GameObject;
-			if(adventureGameObjectFocus == null)
+			GameObject focusPrefab = BaseGameController.Instance.GetPrefab(typeof(FadeInFadeOutSprites)) as GameObject;
+			if(focusPrefab == null)
 			{
 				Debug.LogWarning("Tried to create focus for Usable but no prefab declared in GameController and returned in GetPrefab()");
 				return;
 			}
 
-			GameObject display = parent.InstantiateGameObject(adventureGameObjectFocus, null, null, null);
+			GameObject display = parent.InstantiateGameObject(focusPrefab, null, null, null);
 			FadeInFadeOutSprites displayFocus = display.GetComponentInChildren<FadeInFadeOutSprites>();
 
 			for(int i = 0; i < sceneItems.Count; i++)
